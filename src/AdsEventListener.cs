@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class AdsEventListener : MonoBehaviour
+{
+	void OnEnable()
+	{
+	}
+
+	void OnDisable()
+	{
+	}
+
+	void interstitialReceivedAdEvent()
+	{
+	}
+}

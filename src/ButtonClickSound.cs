@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ButtonClickSound : MonoBehaviour {
+
+    /// <summary>
+    /// Plays a click clip through an AudioSource on this object.
+    /// </summary>
+    public AudioClip clickSound;
+
+    public AudioSource _audioSource;
+
+    public void PlaySound()
+    {
+        _audioSource.clip = clickSound;
+        GetComponent<AudioSource>().Play();
+    }
+}

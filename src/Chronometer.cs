@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class Chronometer : MonoBehaviour
+{
+	public TextMesh textLCD;
+	private int min;
+	private int sec;
+	private int time;
+	public int maximumTimeInSecond = 14400;
+	public float updatePeriod = 1f;
+
+	private void Start()
+	{
+	}
+
+	/// <summary>
+	/// Advances one count per Update and wraps to 0 after maximumTimeInSecond; 14400 shows as
+	/// 240:00.
+	/// </summary>
+	private void Update()
+	{
+		this.min = this.time / 60;
+		this.sec = this.time - this.min * 60;
+		this.textLCD.text = string.Format("{0:00}:{1:00}", this.min, this.sec);
+		this.time++;
+		if (this.time > this.maximumTimeInSecond)
+		{
+			this.time = 0;
+		}
+	}
+}

@@ -1,0 +1,33 @@
+namespace ExitGames.Client.GUI
+{
+    using UnityEngine;
+
+    public class GizmoTypeDrawer
+    {
+        /// <summary>
+        /// Size is the cube edge or the sphere diameter: size 2 gives edge 2 or radius 1. Unknown
+        /// types draw nothing but still change Gizmos.color. Gizmos draw only inside OnDrawGizmos
+        /// or OnDrawGizmosSelected.
+        /// </summary>
+        public static void Draw(Vector3 center, GizmoType type, Color color, float size)
+        {
+            Gizmos.color = color;
+
+            switch (type)
+            {
+                case GizmoType.Cube:
+                    Gizmos.DrawCube(center, Vector3.one*size);
+                    break;
+                case GizmoType.Sphere:
+                    Gizmos.DrawSphere(center, size*0.5f);
+                    break;
+                case GizmoType.WireCube:
+                    Gizmos.DrawWireCube(center, Vector3.one*size);
+                    break;
+                case GizmoType.WireSphere:
+                    Gizmos.DrawWireSphere(center, size*0.5f);
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; adding it adds no behaviour.
+/// </summary>
+public class GameSpeedControl : MonoBehaviour {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HideAds : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		Debug.Log ("HideAds");
+	}
+}

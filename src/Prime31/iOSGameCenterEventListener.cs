@@ -1,0 +1,10 @@
+using UnityEngine;
+using Prime31;
+
+
+namespace Prime31
+{
+	public class iOSGameCenterEventListener : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WindManagerNET : MonoBehaviour {
+	public GameObject windObjectPrefab;
+	SimWind.WindDirection windDir;
+
+	void GenerateWinds( bool isOnline ){
+	}
+}
