@@ -95,7 +95,7 @@ public class ActionTrackTarget : MonoBehaviour {
         }
 
         if (myTarget==null){
-            temp_myTarget = simRadar.targetList[Random.Range(0,simRadar.targetList.Count)];
+            temp_myTarget = (Transform)simRadar.targetList[Random.Range(0,simRadar.targetList.Count)];
         }else{
             if (simRadar.closestTarget !=null){
                 if (myTarget.GetInstanceID() != simRadar.closestTarget.GetInstanceID()){

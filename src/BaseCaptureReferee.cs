@@ -121,7 +121,7 @@ public class BaseCaptureReferee : MonoBehaviour
 				this.ReportVictory();
 			}
 		}
-		if (PhotonNetwork.isMasterClient && GlobalGamePlayInterface.gameDiffMode == GameDifficultyMode.ARCADE && (this.side_1_percent > 75f || this.side_2_percent > 75f))
+		if (PhotonNetwork.isMasterClient && GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.Easy && (this.side_1_percent > 75f || this.side_2_percent > 75f))
 		{
 			PhotonNetwork.room.open = false;
 			PhotonNetwork.room.visible = false;

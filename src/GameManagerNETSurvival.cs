@@ -38,7 +38,7 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
 
         // Arcade and offline play choose a room automatically, and realistic play shows the manual
         // room selector.
-        if (GlobalGamePlayInterface.gameDiffMode == MyEnums.gameDiffMode.arcade || PhotonNetwork.offlineMode == true) {
+        if (GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.Easy || PhotonNetwork.offlineMode == true) {
             for (int i = 0; i < roomList.Length; i++) {
 
                 // Reset for each room; set when the room's name does not suit the player's vehicle
@@ -141,7 +141,7 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
         playerProps.Add("isDestroyed", false);
 		int mySideSelection = 0;
 		// team balance according to number of players
-		if ( GlobalGamePlayInterface.gameDiffMode == MyEnums.gameDiffMode.arcade ) {
+		if ( GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.Easy ) {
 			
 			// Counts only the other players who already have mySide. Any value other than source
 			// counts as enemy.
@@ -154,7 +154,7 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
 					if ( PhotonNetwork.playerList[i].customProperties["mySide"] != null ) {
 						int playerSide = (int)PhotonNetwork.playerList[i].customProperties["mySide"];
 						
-						if ( playerSide == (int)MyEnums.mySide.source ) {
+						if ( playerSide == 1 ) {
 							source ++;
 						} else {
 							enemy ++;
@@ -167,10 +167,10 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
 			// enemy; 2 and 2 gives source.
 			if ( enemy < source ) {
 				// select for enemy
-				mySideSelection = (int)MyEnums.mySide.enemy;
+				mySideSelection = 2;
 			} else {
 				// default for source or when equal
-				mySideSelection = (int)MyEnums.mySide.source;
+				mySideSelection = 1;
 			}
 		} else {
 			mySideSelection = Global.playerSide;
@@ -197,7 +197,7 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
     }
 	
 	void OnPhotonJoinRoomFailed( object[] codeAndMsg ){
-		if ( GlobalGamePlayInterface.gameDiffMode != MyEnums.gameDiffMode.arcade ) {
+		if ( GlobalGamePlayInterface.gameDiffMode != GlobalGamePlayInterface.GameDiffMode.Easy ) {
 			// show manual room select dialog in realistic mode, 
 			// after automatic create and join room failed
 	        uiRoomSelectPanel.SetActive(true);
@@ -205,7 +205,7 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
 		}
 	}
 	void OnPhotonCreateRoomFailed( object[] codeAndMsg ){
-		if ( GlobalGamePlayInterface.gameDiffMode != MyEnums.gameDiffMode.arcade ) {
+		if ( GlobalGamePlayInterface.gameDiffMode != GlobalGamePlayInterface.GameDiffMode.Easy ) {
 			// show manual room select dialog in realistic mode, 
 			// after automatic create and join room failed
 	        uiRoomSelectPanel.SetActive(true);
@@ -484,7 +484,7 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
 	        
             uiInFlightPanel.SetActive(true);
 
-            if (GlobalGamePlayInterface.gameDiffMode == MyEnums.gameDiffMode.arcade) {
+            if (GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.Easy) {
                 unClickablePanel.SetActive(false);
                 Invoke("SlowMessage", 2f);
             } else {

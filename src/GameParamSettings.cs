@@ -21,7 +21,7 @@ public class GameParamSettings : MonoBehaviour {
 
     void Start() {
 
-        if ((int)Global.onlineMode == (int)MyEnums.onlineMode.offline) {
+        if (!Global.playOnlineMode) {
             // single player game params
 
             GlobalNetwork.isAllowCollisions = isAllowCollision;

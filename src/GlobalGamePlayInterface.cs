@@ -9,7 +9,7 @@ public class GlobalGamePlayInterface : MonoBehaviour  {
 	/// Values 0, 1 and 2 line up with diff_level and with the cases in SetDifficulty and
 	/// StartGamePlay.
 	/// </summary>
-	public enum GameDiffMode {Easy = 0, Hard, Realistic, None};
+	public enum GameDiffMode {Easy = 0, Hard, Realistic, None, All};
 	public enum TerrainID {None = 0, Terrain_Midway, 
 		Terrain_Oahu2, Terrain_Guadalcanal, Terrain_NewGuinea_v3_1943, Terrain_BOB, Terrain_NewGuinea_v3_1944};
 	

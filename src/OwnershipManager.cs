@@ -8,7 +8,7 @@ public class OwnershipManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Device registration is skipped in multiplayer.
-		if(Global.gameMode == Global.GameMode.Multiplayer){
+		if(Global.playOnlineMode){
 			return;
 		}
 		

@@ -27,7 +27,7 @@ public class SimBomb : MonoBehaviour {
 	/// the mass is still exactly 0.1.
 	/// </summary>
 	void Awake(){
-		if(GlobalGamePlayInterface.gameDiffMode==GAME_DIFFICULTY_MODE.arcade){
+		if(GlobalGamePlayInterface.gameDiffMode==GlobalGamePlayInterface.GameDiffMode.Easy){
 			if(GetComponent<Rigidbody>()){
 				saved_mass = GetComponent<Rigidbody>().mass;
 				GetComponent<Rigidbody>().mass = 0.1f;

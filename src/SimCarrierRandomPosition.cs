@@ -16,7 +16,7 @@ public class SimCarrierRandomPosition : MonoBehaviour {
 		tSeaLevel = GameObject.FindGameObjectWithTag("SeaLevel").transform;
 		// Here nothing is published and SlowUpdate never starts, so the carrier keeps its scene
 		// position.
-		if( GlobalGamePlayInterface.gameDiffMode==GAME_DIFFICULTY_MODE.arcade && disbleOnEasyMode){
+		if( GlobalGamePlayInterface.gameDiffMode==GlobalGamePlayInterface.GameDiffMode.Easy && disbleOnEasyMode){
 			return;
 		}
 		

@@ -94,7 +94,7 @@ public class SimLandingGear : MonoBehaviour
         if (gearDown && !inprogress)
         {
             inprogress = true;
-            animationMixer.GearUp(animationIsPlaying: true, speed: animationSpeed);
+            animationMixer.GearUp(status: true, speed: animationSpeed);
             SendMessageUpwards("LandingGearUp", SendMessageOptions.DontRequireReceiver);
             BroadcastMessage("LandingGearUp", SendMessageOptions.DontRequireReceiver);
             statsText.AddText("Landing gear up");
@@ -127,7 +127,7 @@ public class SimLandingGear : MonoBehaviour
         }
         else if (!gearDown && !inprogress)
         {
-            animationMixer.GearUp(animationIsPlaying: false, speed: animationSpeed);
+            animationMixer.GearUp(status: false, speed: animationSpeed);
             SendMessageUpwards("LandingGearDown", SendMessageOptions.DontRequireReceiver);
             BroadcastMessage("LandingGearDown");
             statsText.AddText("Landing gear down");

@@ -111,7 +111,7 @@ public class SimPlaneAutoPilot : MonoBehaviour
         }
 
         // When offline, the autopilot engages automatically half a second after start.
-        if(Global.onlineMode == OnlineMode.OFFLINE)
+        if(!Global.playOnlineMode)
         {
             Invoke("StartAutoPilot", 0.5f);
         }

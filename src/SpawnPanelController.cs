@@ -53,7 +53,7 @@ public class SpawnPanelController : MonoBehaviour
         }
 
         // In Advance mode Spawn is submitted at once and the list below is never built.
-        if (GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.gameDiffModeSelected.Advance)
+        if (GlobalGamePlayInterface.gameDiffMode == GlobalGamePlayInterface.GameDiffMode.Realistic)
         {
             PointerEventData pointer = new PointerEventData(UnityEngine.EventSystems.EventSystem.current);
             ExecuteEvents.Execute(btnSpawn.gameObject, pointer, ExecuteEvents.submitHandler);

@@ -1,4 +1,4 @@
-using GlobalDist;
+using static GlobalDist;
 using UnityEngine;
 
 /// <summary>

@@ -14,6 +14,7 @@ public class UpgradeInfo : MonoBehaviour
 	/// </summary>
 	public Dictionary<string,Info> infoPresets = new Dictionary<string, UpgradeInfo.Info>();
 
+    [System.Serializable]
     public class Info
     {
         public string desc;
