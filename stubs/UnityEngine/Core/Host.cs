@@ -80,6 +80,8 @@ namespace UnityEngine
 			s_PendingOp = null;
 			s_InFrame = false;
 			s_QuitSent = false;
+			Physics.ResetState();
+			PhotonNetwork.HostReset();
 		}
 
 		public static void RegisterPrefab(string path, Object prefab)
