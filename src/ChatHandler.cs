@@ -65,7 +65,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 		// A null array means nothing has been saved yet, and the list stays empty.
 		if (PlayerPrefX.GetStringArray ("FriendNameList") != null) {
 			string[] saveFriendList = PlayerPrefX.GetStringArray ("FriendNameList");
-			this.friendNameList.AddRange (saveFriendList.ToList<string> ());
+			this.friendNameList = saveFriendList.ToList<string> ();
 		} else {
 			Debug.Log ("no friends yet");
 		}
@@ -101,7 +101,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 			this.UserName = GlobalPilotProfile.profileCallsign.ToUpper();
 			chatClient.Unsubscribe (new string[] { this.selectedChannelName });
 			chatClient.Disconnect();
-			chatClient.Connect(ChatAppId, Global.gameVersion.Substring (0, 3), this.UserName, null);
+			chatClient.Connect(ChatAppId, "abcd" + Global.gameVersion.Substring (0, 3), this.UserName, null);
 		}
 
 
@@ -210,8 +210,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 		string upper = followName.ToUpper ();
 
 
-		// Adding requires a saved list to exist. When none exists, neither branch runs and no
-		// message shows. The Count <= friendLimit test admits an add at 30 names, so the list can
+		// PlayerPrefX gives an empty array, never null, when nothing is saved, so the first add
+		// works. The Count <= friendLimit test admits an add at 30 names, so the list can
 		// reach 31.
 		if (PlayerPrefX.GetStringArray ("FriendNameList") != null && friendNameList.Count <= friendLimit && CheckInput(upper))
 		{

@@ -58,6 +58,8 @@ namespace ExitGames.Client.Photon.Chat
 
 		public ChatState State { get; private set; }
 		public string UserId { get; private set; }
+		public string AppId { get; private set; }
+		public string AppVersion { get; private set; }
 		public bool CanChat { get { return State == ChatState.ConnectedToFrontEnd; } }
 		public readonly Dictionary<string, ChatChannel> PublicChannels = new Dictionary<string, ChatChannel>();
 		public readonly Dictionary<string, ChatChannel> PrivateChannels = new Dictionary<string, ChatChannel>();
@@ -73,6 +75,8 @@ namespace ExitGames.Client.Photon.Chat
 		public bool Connect(string appId, string appVersion, string userId, AuthenticationValues authValues)
 		{
 			UserId = userId ?? (authValues == null ? null : authValues.UserId);
+			AppId = appId;
+			AppVersion = appVersion;
 			int s = ++session;
 			State = ChatState.ConnectingToFrontEnd;
 			listener.OnChatStateChange(State);

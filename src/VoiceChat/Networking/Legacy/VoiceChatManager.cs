@@ -85,7 +85,7 @@ namespace VoiceChat.Networking.Legacy
 					if (p.ID != PhotonNetwork.player.ID) {
 						properties = p.customProperties;
 						if ((int)properties ["mySide"] == Global.playerSide
-							&& (int)properties["enableVoiceChat"] == 1) {
+							&& Equals(properties["enableVoiceChat"], 1)) {
 							receiver_players.Add(p);
 						}
 					}
