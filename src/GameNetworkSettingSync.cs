@@ -46,8 +46,8 @@ public class GameNetworkSettingSync : Photon.MonoBehaviour {
     void ReplyTimeSync(float hour, float min) {
         Debug.Log("Reply Time Sync: " + hour + " : " + min);
 		
-        BroadcastMessage("SetSunMoonTimeHour", hour);
-        BroadcastMessage("SetSunMoonTimeMintue", min);
+        BroadcastMessage("SetSunMoonTimeHour", (int)hour);
+        BroadcastMessage("SetSunMoonTimeMintue", (int)min);
 		
 		// SetTargetColor is sent 1 s after the new sun and moon time is applied.
 		Invoke("LateAction",1.0f);

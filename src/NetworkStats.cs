@@ -123,7 +123,7 @@ public class NetworkStats : MonoBehaviour {
 													Global.gameVersion.Substring(0,3)+
 													"_"+GlobalNetwork.NetworkCode.ToLower()+
 													"_"+Global.onlineMode.ToString()+
-													"_"+terrainName+
+													"_"+(gameModeName=="Easy" ? string.Empty : terrainName)+ // Easy lobbies carry no terrain (Global.composeGameVersion)
 													gameModeName;
 			
 			// Waits for another instance to release busyFlag.
@@ -142,7 +142,7 @@ public class NetworkStats : MonoBehaviour {
 		BroadcastMessage("DelayConnect",0.25f);
 	}
 	
-	IEnumerator DelayConnect(int delayTime){
+	IEnumerator DelayConnect(float delayTime){
 		
 		Debug.Log("Request Stats For: "+connectionVersion);
 		

@@ -20,7 +20,7 @@ public class SyncDamage : Photon.MonoBehaviour {
 		if (damagable != null && !PhotonNetwork.offlineMode) {
 			
 		    photonView.RPC(
-				"RPC_SyncHealth",
+				"RPC_Damage",
 				PhotonTargets.Others,
 				new object[] {
 					health
