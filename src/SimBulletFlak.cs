@@ -36,9 +36,8 @@ public class SimBulletFlak : MonoBehaviour {
 				}
 				Debug.Log(gameObject.name);
 				// There is no tag, layer or side filter here. Every collider in range is messaged
-				// both up and down.
+				// upward.
 				c.SendMessageUpwards("Damage", new Vector2(_damage,mySide), SendMessageOptions.DontRequireReceiver );
-				c.BroadcastMessage("Damage",new Vector2(_damage,mySide), SendMessageOptions.DontRequireReceiver );
 			}
 			Destroy(gameObject);
 		}	

@@ -415,6 +415,7 @@ public class SimDamagablePart : MonoBehaviour {
 						case GlobalPilotProfile.UnitType.AMOR1:
 						case GlobalPilotProfile.UnitType.AMOR2:
 						case GlobalPilotProfile.UnitType.AMOR3:
+						case GlobalPilotProfile.UnitType.AMOR4:
 							ReportKillToReferee(1);
 							flightEnv.BroadcastMessage("GND_kill_report", lastDamageByPlayer, SendMessageOptions.RequireReceiver);
 							break;

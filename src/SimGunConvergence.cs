@@ -60,8 +60,8 @@ public class SimGunConvergence : MonoBehaviour
             // Past the parallel limit the guns keep their zeroed, parallel rotation. Only the aim
             // point moves, to 1000 m.
             _distance = 1000;
-            tGunAim.transform.localPosition = new Vector3(tGunAim.transform.localPosition.x, tGunAim.transform.localPosition.y, _distance);
             AdjustGunOpticalSightScale(_distance);
+            tGunAim.transform.localPosition = new Vector3(tGunAim.transform.localPosition.x, tGunAim.transform.localPosition.y, _distance);
             return;
         }
     }

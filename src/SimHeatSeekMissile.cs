@@ -220,7 +220,7 @@ public class SimHeatSeekMissile : MonoBehaviour
         targetYawAngle = temp;
 
         // Compared against half the FOV, so 25 allows 12.5 degrees.
-        if (targetPitchAngle <= maxPitchFOV / 2 && targetYawAngle <= maxYawFOV / 2)
+        if (Mathf.Abs(targetPitchAngle) <= maxPitchFOV / 2 && Mathf.Abs(targetYawAngle) <= maxYawFOV / 2)
         {
             // -1 snaps straight to the target. Any other value turns by deltaTime × manuFactor
             // each step.

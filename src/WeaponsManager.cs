@@ -72,10 +72,6 @@ public class WeaponsManager : MonoBehaviour {
 				controlInput.EnableTapJettison(true);
 			}
 		}
-		Weapons[ currentWeaponIndex ].BroadcastMessage("ReplyWithDesc", SendMessageOptions.DontRequireReceiver );
-		SetGunSight( currentWeaponIndex ); // for turret version such as P47 Razorback
-		SetWeapon( currentWeaponIndex );
-
 		// for B17.B29 forward turret only
 		if(Weapons.Length==0){
 			// SetWeapon will crash, so need to hide them...
@@ -83,7 +79,11 @@ public class WeaponsManager : MonoBehaviour {
 				go.SetActive(false);
 			}
 			uiDisplayWeapon.gameObject.SetActive(false);
+			return;
 		}
+		Weapons[ currentWeaponIndex ].BroadcastMessage("ReplyWithDesc", SendMessageOptions.DontRequireReceiver );
+		SetGunSight( currentWeaponIndex ); // for turret version such as P47 Razorback
+		SetWeapon( currentWeaponIndex );
 	}
 
 	void OnDestroy(){
