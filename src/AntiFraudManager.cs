@@ -95,10 +95,10 @@ public class AntiFraudManager : MonoBehaviour {
 	}
 	
 	public void FraudMessage(){
-		VelnodexCloud.SetFloat("flagFraudDetect", 1);
 		SendMessageUpwards (MessageBoxCaller.MessageBox_Text, "Your game account has been suspended!\n Would you like to contact Customer Support?");
 		SendMessageUpwards (MessageBoxCaller.MessageBoxYESNO, gameObject);
 		VelnodexCloud.DeleteAll();
+		VelnodexCloud.SetFloat("flagFraudDetect", 1);
 		
 	}
 	public void MsgBoxYesButton_clicked(){

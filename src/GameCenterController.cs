@@ -50,7 +50,7 @@ public class GameCenterController : MonoBehaviour
 
 		String keyName = "last_save_time";
 		if(PlayerPrefs.HasKey(keyName)==true){
-			syncIntervalInDays = DateTime.UtcNow.DayOfYear - PlayerPrefs.GetInt(keyName);
+			syncIntervalInDays = (DateTime.UtcNow.DayOfYear - PlayerPrefs.GetInt(keyName) + 366) % 366;
 		}else{
 			// On first run only today is stored; the interval stays 0, so no save.
 			PlayerPrefs.SetInt(keyName, DateTime.UtcNow.DayOfYear);

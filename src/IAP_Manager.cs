@@ -170,7 +170,8 @@ public class IAP_Manager : MonoBehaviour
 
 	public void MsgBoxYesButton_clicked() {
 		loadingPanel.SetActive(true);
-		BroadcastMessage("RestorePurchase");
+		BroadcastMessage("RestorePurchase", SendMessageOptions.DontRequireReceiver);
+		NoPurchaseFound(); // no billing controller declares RestorePurchase
 	}
 
 	private bool purchaseValidation(int grant) {

@@ -29,9 +29,9 @@ public class VelnodexCloudDataStorageManager : MonoBehaviour
 	void SlowUpdate()
 	{
 		
-		string newchecksum = GlobalSecurity.Md5Sum(dataTable_String.ToStringFull() 
-				+ dataTable_Int.ToStringFull() 
-				+ dataTable_Float.ToStringFull() );
+		string newchecksum = GlobalSecurity.Md5Sum(VelnodexCloudDataSaveRestoreManager.dataTable_String.ToStringFull() 
+				+ VelnodexCloudDataSaveRestoreManager.dataTable_Int.ToStringFull() 
+				+ VelnodexCloudDataSaveRestoreManager.dataTable_Float.ToStringFull() );
 		
 		if (newchecksum != prev_checksum)
 		{

@@ -37,7 +37,7 @@ public class WODAccountWWW : MonoBehaviour
 
     public WWW AccountSaveData(string access_token)
     {
-        string check = GlobalSecurity.Sha256(access_token + VelnodexCloudDataStorageManager.dataTable_String.ToStringFull() + VelnodexCloudDataStorageManager.dataTable_Float.ToStringFull() + VelnodexCloudDataStorageManager.dataTable_Int.ToStringFull() + WODAccountWWW.secret);
+        string check = GlobalSecurity.Sha256(access_token + VelnodexCloudDataSaveRestoreManager.dataTable_String.ToStringFull() + VelnodexCloudDataSaveRestoreManager.dataTable_Float.ToStringFull() + VelnodexCloudDataSaveRestoreManager.dataTable_Int.ToStringFull() + WODAccountWWW.secret);
         
         return new WWW(URL + "AccountSaveData.php?access_token=" + Escape(access_token) + 
                                                                            "&callsign=" + Escape(GlobalPilotProfile.profileCallsign) + 
@@ -47,9 +47,9 @@ public class WODAccountWWW : MonoBehaviour
                                                                            "&version="+Escape(Global.gameVersion)+
                                                                            "&device="+Escape(SystemInfo.deviceModel)+
                                                                            "&deviceid="+Escape(GlobalSecurity.DeviceID())+ 
-                                                                           "&data_string=" + Escape(VelnodexCloudDataStorageManager.dataTable_String.ToStringFull()) +
-                                                                           "&data_float=" + Escape(VelnodexCloudDataStorageManager.dataTable_Float.ToStringFull()) +
-                                                                           "&data_int=" + Escape(VelnodexCloudDataStorageManager.dataTable_Int.ToStringFull()) +
+                                                                           "&data_string=" + Escape(VelnodexCloudDataSaveRestoreManager.dataTable_String.ToStringFull()) +
+                                                                           "&data_float=" + Escape(VelnodexCloudDataSaveRestoreManager.dataTable_Float.ToStringFull()) +
+                                                                           "&data_int=" + Escape(VelnodexCloudDataSaveRestoreManager.dataTable_Int.ToStringFull()) +
                                                                            "&check=" + Escape(check));
     }
     public WWW AccountLoadData(string access_token)
