@@ -142,7 +142,7 @@ public class AdvancedTouchControlController : MonoBehaviour
             return;
         }
         throttleControl = this.sldThrottle.value;
-        rudderControl = Mathf.Lerp(rudderControl, this.sldRudder.value, Time.fixedDeltaTime * 10f) * GlobalInput.inputRudSense;
+        rudderControl = Mathf.Lerp(rudderControl, this.sldRudder.value * GlobalInput.inputRudSense, Time.fixedDeltaTime * 10f);
         aileronControl = Mathf.Max(Mathf.Min((Input.acceleration.x - aileronCalibrate) * GlobalInput.accelInputSense * this.controlSense * GlobalInput.inputAilSense, 1f), -1f);
         if (useAccleroZ)
         {

@@ -61,7 +61,7 @@ public class SimFlaps : MonoBehaviour {
 	}
 	
 	void FlapsUp () {
-		InitFlapDeployLimit();
+		flapsMaxDeploy = 1f;	// retracting never jams
 		
 		flapsPercentage = flapsPercentage - 0.25f;
 		AppleFlapsSetting();

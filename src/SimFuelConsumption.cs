@@ -137,7 +137,7 @@ public class SimFuelConsumption : MonoBehaviour {
 		// about 1.23 L/s. SlowUpdate runs once a second, so one call removes one second of fuel.
 		flowRate_L_per_second =  flowRate_kg_per_hour/fuelDensity/3600f;
 			
-		int numDropTanks = dropTanksList.Count;
+		int numDropTanks = 0; foreach (SimFuelDropTank d in dropTanksList) if (d) numDropTanks++;
 		// Drop tanks drain first, with the flow split evenly between them. Internal fuel is only
 		// used once external fuel reaches 0.
 		if (currentExtFuel > 0f){

@@ -7,7 +7,7 @@ public class SimFuelDropTank : MonoBehaviour {
 	public float currentFuel_L = 1268.0f;
 	public float fuelDensity  = 0.81f;
 	
-	void OnEnable(){
+	void Start(){
 	
 	    // Scaled the same way as internal fuel. The mass in SlowUpdate multiplies the scale back
 	    // in.

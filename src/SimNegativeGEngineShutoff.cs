@@ -5,6 +5,7 @@ public class SimNegativeGEngineShutoff : MonoBehaviour
     public SimTurbineEngine engine;
     public Gmeter gMeter;
     bool act = false;
+    bool cutOff;
     void Start()
     {
         // The g check stays off for the first 10 seconds.
@@ -17,17 +18,19 @@ public class SimNegativeGEngineShutoff : MonoBehaviour
 
     void Update()
     {
-        // Only in Realistic mode. Any negative g stops the engine, and it turns back on as soon as
-        // g is zero or more.
+        // Only in Realistic mode. Any negative g stops the engine, and an engine it stopped turns
+        // back on as soon as g is zero or more.
         if(GlobalGamePlayInterface.gameDiffMode  == GlobalGamePlayInterface.GameDiffMode.Realistic && act)
         {
             if(gMeter.g < 0.0f)
             {
+                cutOff |= engine.engineON;
                 engine.engineON = false;
             }
-            else
+            else if (cutOff)
             {
                 engine.engineON = true;
+                cutOff = false;
             }
         }
     }

@@ -26,12 +26,7 @@ public class SimWingFlex: MonoBehaviour
 			var val = (airfoil.lift * bendFactor) * bendFactorMore;
 
 
-			angle = Mathf.Lerp(angle, val, Time.deltaTime * 10f);
-
-			if (reverse)
-			{
-				angle = -angle;
-			}
+			angle = Mathf.Lerp(angle, reverse ? -val : val, Time.deltaTime * 10f);
 
 			switch (rotateAxis)
 			{

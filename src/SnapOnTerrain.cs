@@ -65,11 +65,8 @@ public class SnapOnTerrain : MonoBehaviour {
 		
 		if (Physics.Raycast(this.transform.position, Vector3.down, out hit, 100000, 1<<8)){
 			
-			// offset.y drops by 2 on each call and x, z are cleared; with offset.y 0 the object
-			// lands 2 m above the hit point.
-			offset = new Vector3(0, offset.y-2, 0);
-			
-			transform.position = hit.point - offset;
+			// Only offset.y counts; with offset.y 0 the object lands 2 m above the hit point.
+			transform.position = hit.point - new Vector3(0, offset.y-2, 0);
 			
 			
 			float storeY = transform.eulerAngles.y;

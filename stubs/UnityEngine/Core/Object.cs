@@ -174,7 +174,10 @@ namespace UnityEngine
 						found.Add(c);
 				}
 			}
-			return found.ToArray();
+			// As in Unity, the array is of the asked type, so (AudioSource[])FindObjectsOfType(typeof(AudioSource)) casts.
+			Object[] typed = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, found.Count) : new Object[found.Count];
+			found.CopyTo(typed);
+			return typed;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
