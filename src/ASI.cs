@@ -26,7 +26,7 @@ public class ASI : MonoBehaviour
     /// The default factor turns m/s into knots. unit is only the label text.
     /// </summary>
     public float convertionFactor = 1.9438444f;
-    public string unit = "mph";
+    public string unit = "kts";
 
     // Use this for initialization
     void Start()

@@ -24,8 +24,8 @@ public class ASI_TAPE_UV : MonoBehaviour
 
     void Update()
     {
-        // Scaled by the raw density, unlike the needle gauge.
-        air_speed = aircraft.fwdAirspeed * convertionFactor * atm.density;
+        // Scaled by density as the needle gauge is: 1 at sea level.
+        air_speed = aircraft.fwdAirspeed * convertionFactor * (atm.density - 0.225f);
         air_speed = Mathf.Min(air_speed, maxSpd);
         // Below minimumSpd the tape rests at 0. Above it, scrolling counts from minimumSpd. For
         // example, with min 50, speed 250 gives 200 × -0.04 / 100 = -0.08.

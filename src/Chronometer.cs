@@ -11,13 +11,14 @@ public class Chronometer : MonoBehaviour
 
 	private void Start()
 	{
+		base.InvokeRepeating("SlowUpdate", 0f, this.updatePeriod);
 	}
 
 	/// <summary>
-	/// Advances one count per Update and wraps to 0 after maximumTimeInSecond; 14400 shows as
+	/// Advances one count per updatePeriod (1 s) and wraps to 0 after maximumTimeInSecond; 14400 shows as
 	/// 240:00.
 	/// </summary>
-	private void Update()
+	private void SlowUpdate()
 	{
 		this.min = this.time / 60;
 		this.sec = this.time - this.min * 60;

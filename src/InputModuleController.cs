@@ -82,9 +82,9 @@ public class InputModuleController : MonoBehaviour {
 		// Vertical throttle touch clamped to 0..1.
 		throttleControl = Mathf.Min(Mathf.Max (touchThrottle.output.y,0),1); // take up down
 	
-		// Eases toward the negated horizontal rudder touch, then scales it; with fixedDeltaTime
+		// Eases toward the negated horizontal rudder touch times its sensitivity; with fixedDeltaTime
 		// 0.02 each frame moves 20% of the way.
-		rudderControl = Mathf.Lerp (rudderControl, -touchRudder.output.x, Time.fixedDeltaTime*10) * GlobalInput.inputRudSense; // take left right
+		rudderControl = Mathf.Lerp (rudderControl, -touchRudder.output.x * GlobalInput.inputRudSense, Time.fixedDeltaTime*10); // take left right
 		
 		// Tilt minus its calibration offset, scaled and clamped to -1..1; e.g. offset 0.5,
 		// sensitivities 1 and controlSense 0.4 give 0.2.

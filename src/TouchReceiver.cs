@@ -164,7 +164,7 @@ public class TouchReceiver : MonoBehaviour {
 			}
 			
 			// Runs before the knob is moved, so output reflects the position before this move.
-			calcOutput();
+			output = new Vector2(curRelativeX / Mathf.Abs(travelLimitMax.x - travelLimitMin.x), curRelativeY / Mathf.Abs(travelLimitMax.y - travelLimitMin.y));
 			
 			t.localPosition = new Vector3 (downOrgPos.x + dx, downOrgPos.y + dy, downOrgPos.z + dz);
 			
