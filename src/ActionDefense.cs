@@ -25,9 +25,9 @@ public class ActionDefense : MonoBehaviour {
     }
 
     void OnDisable(){
-        lowALT_actions[Random.Range(0,lowALT_actions.Length)].SetActive(false);
-        highALT_actions[Random.Range(0,highALT_actions.Length)].SetActive(false);
-        midALT_actions[Random.Range(0,midALT_actions.Length)].SetActive(false);
+        foreach (GameObject g in lowALT_actions) g.SetActive(false);
+        foreach (GameObject g in highALT_actions) g.SetActive(false);
+        foreach (GameObject g in midALT_actions) g.SetActive(false);
 
         SendMessageUpwards("OnDefendCompleted");
     }

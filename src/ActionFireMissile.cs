@@ -52,7 +52,7 @@ public class ActionFireMissile : MonoBehaviour {
                     weaponCount --;
                     if (weaponCount<=0){
                         actionTrackTarget.firingRange = orgFiringRange;
-                        act = false;    //no more weapon, stop this action
+                        CancelInvoke("ReActivate"); act = false;    //no more weapon, stop this action
                     }
                 }
             }

@@ -66,7 +66,7 @@ public class FollowFlight_AI : MonoBehaviour {
 
             // Never below minAlt.
             autoPilot.setASL = Mathf.Max(targetAlt, minAlt);
-            autoPilot.setHeadingVector = new Vector3(tTarget.eulerAngles.x, tTarget.eulerAngles.y*(1- weightFactor_far) + (tAirplane.eulerAngles.y + targetHeading)* weightFactor_far, tTarget.eulerAngles.z);
+            autoPilot.setHeadingVector = new Vector3(tTarget.eulerAngles.x, Mathf.LerpAngle(tTarget.eulerAngles.y, tAirplane.eulerAngles.y + targetHeading, weightFactor_far), tTarget.eulerAngles.z);
 
             // Slot ahead, within 90 degrees of the nose: target speed plus 5% of distance, e.g.
             // 200 + 400 * 0.05 = 220, clamped to 50..600. Slot behind: slow to minSpeed.

@@ -71,7 +71,7 @@ public class SimSAMpod_controller : MonoBehaviour {
 			xAngle = Mathf.Max (Mathf.Min(tLooker.localEulerAngles.x,maxPitch),minPitch);
 			float yAngle = tLooker.localEulerAngles.y;
 			if (yAngle > 180) yAngle = yAngle - 360;
-			yAngle = Mathf.Max (Mathf.Min(tLooker.localEulerAngles.y,maxYaw),minYaw);
+			yAngle = Mathf.Max (Mathf.Min(yAngle,maxYaw),minYaw);
 			
 			if (tYaw == null) return;
 			// The share of the gap closed each frame depends on frame time. At 60 fps and 0.5,

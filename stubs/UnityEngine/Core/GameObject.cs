@@ -95,6 +95,20 @@ namespace UnityEngine
 			if (m_Destroyed)
 				return;
 			bool now = m_ActiveSelf && ParentActive;
+			if (now && !m_Active)
+			{
+				// As in Unity, the whole hierarchy is active before the first Awake runs, so a
+				// parent's Awake reaches its children by message.
+				List<GameObject> woke = new List<GameObject>();
+				MarkActive(woke);
+				foreach (GameObject g in woke)
+				{
+					if (g.m_Active)
+						foreach (Component c in g.m_Components.ToArray())
+							Host.SyncState(c);
+				}
+				return;
+			}
 			if (now != m_Active)
 			{
 				m_Active = now;
@@ -103,6 +117,16 @@ namespace UnityEngine
 			}
 			foreach (Transform child in transform.m_Children.ToArray())
 				child.gameObject.RefreshActive();
+		}
+
+		void MarkActive(List<GameObject> woke)
+		{
+			if (m_Destroyed || m_Active || !m_ActiveSelf || !ParentActive)
+				return;
+			m_Active = true;
+			woke.Add(this);
+			foreach (Transform child in transform.m_Children.ToArray())
+				child.gameObject.MarkActive(woke);
 		}
 
 		public T AddComponent<T>() where T : Component
