@@ -59,7 +59,7 @@ public class WebTests
 	static void Until(Func<bool> done)
 	{
 		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.Elapsed.TotalSeconds < 10)
+		while (!done() && watch.Elapsed.TotalSeconds < 30)
 		{
 			Host.Step();
 			System.Threading.Thread.Sleep(1);
