@@ -9,7 +9,7 @@ namespace UnityEngine
 
 		public static bool isDebugBuild
 		{
-			get { return true; }
+			get { return Host.IsDebugBuild; }
 		}
 
 		public static void Log(object message) { Write(message, LogType.Log, null); }
