@@ -85,6 +85,7 @@ namespace UnityEngine
 			s_QuitSent = false;
 			Physics.ResetState();
 			PhotonNetwork.HostReset();
+			Random.seed = 0;
 		}
 
 		public static void RegisterPrefab(string path, Object prefab)
