@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using Xunit.Abstractions;
+using Xunit.Sdk;
 
 // The engine stand-in is one process-wide world: tests run one at a time, in a fixed order.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
