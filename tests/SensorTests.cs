@@ -156,6 +156,7 @@ public class SensorTests
 	public void GunsightDiamondsFollowTheRangedTargetElseTheRadarRange()
 	{
 		Host.Reset();
+		GlobalInput.easyFlightModel = false;
 		GameObject plane = new GameObject("Plane");
 		plane.SetActive(false);
 		SimRangeDisplay range = plane.AddComponent<SimRangeDisplay>();
@@ -180,6 +181,7 @@ public class SensorTests
 	public void TerrainFollowingRadarGivesTheAutopilotClearanceOverTheHillAhead()
 	{
 		Host.Reset();
+		Global.playOnlineMode = false;
 		SeaAndGround();
 		// a 300 m ridge from 300 m to 700 m ahead
 		Target("Ridge", new Vector3(0f, 150f, 500f), 8, new Vector3(4000f, 300f, 400f));
