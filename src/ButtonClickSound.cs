@@ -12,6 +12,6 @@ public class ButtonClickSound : MonoBehaviour {
     public void PlaySound()
     {
         _audioSource.clip = clickSound;
-        GetComponent<AudioSource>().Play();
+        _audioSource.Play();
     }
 }

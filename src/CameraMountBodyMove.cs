@@ -48,11 +48,11 @@ public class CameraMountBodyMove : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         
-        // Gear or hook down raises the seat toward gearDownSeatHeightIncrease, unless
+        // Gear or hook down raises the seat by gearDownSeatHeightIncrease, unless
         // ignoreSeatHeightIncrease is set.
         if (((simLandingGear != null && simLandingGear.gearDown) || (simHookControl != null && simHookControl.hookDown)) && !ignoreSeatHeightIncrease)
         {
-            upMove = Mathf.Lerp(upMove, gearDownSeatHeightIncrease, Time.deltaTime * smoothUp);
+            upMove = Mathf.Lerp(upMove, defaultSeatHeight + gearDownSeatHeightIncrease, Time.deltaTime * smoothUp);
         }
         else
         {

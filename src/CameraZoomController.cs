@@ -52,7 +52,7 @@ public class CameraZoomController : MonoBehaviour {
         if (allowResetZoom)
         {
 
-            GetComponent<Camera>().fieldOfView = defaultFOV;
+            GetComponent<Camera>().fieldOfView = currentFOV = defaultFOV;
 
         }
 

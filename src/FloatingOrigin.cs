@@ -34,7 +34,7 @@ public class FloatingOrigin : MonoBehaviour {
             threshold = 1000;
         else
             threshold = 2500;
-             CheckToMove();
+             if (isActive) CheckToMove();
 	}
 
 	void CheckToMove () {	

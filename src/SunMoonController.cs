@@ -141,7 +141,7 @@ public class SunMoonController : MonoBehaviour {
 		//---------------------
 		
 		newSunAngle = ((hour - 12) + (minute/60)) * 15.0f - 90;
-		// Noon gives z 0, 06:00 gives -90, 18:00 gives 90. LerpAngle takes the short way across
+		// Noon gives z -90, 06:00 gives -180, 18:00 gives 0. LerpAngle takes the short way across
 		// the midnight wrap.
 		z = Mathf.LerpAngle(z, newSunAngle, Time.deltaTime);
 		
