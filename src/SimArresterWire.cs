@@ -35,9 +35,9 @@ public class SimArresterWire : MonoBehaviour {
 		if (tAircraft) {
 			//AddForce To Hook
 			wireLen = Vector3.Distance(tAircraft.position,t.position);
-			// Beyond 50 units the wire lets go of the aircraft.
+			// Beyond 50 units the wire lets go of the aircraft and frees the hook for another wire.
 			if(wireLen>wireMaxLen){
-				tAircraft = null;
+				tAircraft = null; tHook.GetComponent<SimArresterHook>().caughtWire = null;
 				return;
 			}
 

@@ -11,6 +11,6 @@ public class SimCarrierMovement : MonoBehaviour {
 	void FixedUpdate () {
 		// Applied every physics step, so speed keeps growing unless Rigidbody drag balances the
 		// force.
-		t.GetComponent<Rigidbody>().AddRelativeForce( -t.forward * 500000);
+		t.GetComponent<Rigidbody>().AddForce( -t.forward * 500000);
 	}
 }

@@ -27,9 +27,6 @@ public class TriggerController : MonoBehaviour {
 		if (enableTarget) {
 			enableTarget.SetActive (false);
 		}
-		if (disableTarget) {
-			disableTarget.SetActive (false);
-		}
 	}
 	
 	void Start () {
