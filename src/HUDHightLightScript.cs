@@ -247,7 +247,7 @@ public class HUDHightLightScript : MonoBehaviour
 	void DrawHighlight(float tx, float ty,GameObject go,int k)
 	{
 		healthFormat = "{0:0}%";
-		rangeFormat = " ({0:0 . 00}"+distanceUnit+")";
+		rangeFormat = " ({0:0.00}"+distanceUnit+")";
 		
 		guiStyle.normal.textColor = markColor;
 		

@@ -103,11 +103,11 @@ public class PlayableGunnerManager : MonoBehaviour
         isSelected = true;
         if (tYawPlatform)
         {
-            yaw = tYawPlatform.localEulerAngles.y;
+            yaw = Mathf.DeltaAngle(0, tYawPlatform.localEulerAngles.y);
         }
         if (tPitchPlatform)
         {
-            pitch = tPitchPlatform.localEulerAngles.x;
+            pitch = Mathf.DeltaAngle(0, tPitchPlatform.localEulerAngles.x);
         }
 
         foreach (GameObject g in disableGOWhenActive)

@@ -59,7 +59,7 @@ public class SimDamagablePart : MonoBehaviour {
 		// All damage is ignored until the spawn grace time has passed.
 		Invoke("DamageActive", Global.spawnGraceDamageTime);
 
-		BroadcastMessage("SetSide", mySide, SendMessageOptions.DontRequireReceiver);
+		BroadcastMessage("SetSide", (int)mySide, SendMessageOptions.DontRequireReceiver);
 		InvokeRepeating("SlowUpdate", 0.25f, 0.25f);
 	}
 	void DamageActive(){
