@@ -170,9 +170,9 @@ public class GlobalGamePlay : MonoBehaviour {
         {
             sfxVol   = PlayerPrefs.GetFloat("sfxVol");
             musicVol = PlayerPrefs.GetFloat("musicVol"); 
-            enableVoiceChat     = VelnodexCloud.GetInt("enableVoiceChat");
-			enableAIM_gyro_Control = VelnodexCloud.GetInt("enableAIM_gyro_Control");
         } 
+        enableVoiceChat     = VelnodexCloud.GetInt("enableVoiceChat");
+		enableAIM_gyro_Control = VelnodexCloud.GetInt("enableAIM_gyro_Control");
     }
     public void OnSlidersChanged()
     {

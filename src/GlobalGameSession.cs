@@ -294,8 +294,8 @@ public class GlobalGameSession : MonoBehaviour {
 			
 		}
 		
-		// The session's gGain is added to the profile value rather than compared with it.
-		GlobalPilotProfile.profileMaxG += gGain;
+		// The session's gGain raises the profile's G tolerance, up to the limit SaveSettings keeps.
+		GlobalPilotProfile.profileMaxG = Mathf.Min(GlobalPilotProfile.profileMaxG + gGain, GlobalPilotProfile.maxGLimit);
 		MaxG.text = string.Format( "{0:0.00}", GlobalPilotProfile.profileMaxG);
 		
 		if (!isPrivateRoom) {

@@ -83,11 +83,14 @@ public class GlobalPilotProfile : MonoBehaviour
 	
 	public static string selectedCountry;
 	
+	// Read before any Start of the scene loads the profile, which writes this key.
+	private bool initialGame;
+	private void Awake () { initialGame = !VelnodexCloud.HasKey("player_goldMedal_amount"); }
 	private void Start ()
 	{
 		LoadSettings ();
 		// initial data value
-		if (!VelnodexCloud.HasKey("player_goldMedal_amount"))
+		if (initialGame)
 		{
 			SendMessageUpwards(VelnodexCloudAPIAccess.SaveTransactionData, "Initial Game.");
 		}
@@ -294,15 +297,18 @@ public class GlobalPilotProfile : MonoBehaviour
 	public static void SetGoldAmount(int goldAmount)
 	{
 		VelnodexCloud.SetInt("player_goldMedal_amount", goldAmount);
+		player_goldMedal_amount = goldAmount;
 	}
 	
 	public static void SetSilverAmount(int silverAmount)
 	{
 		VelnodexCloud.SetInt("player_silverMedal_amount", silverAmount);
+		player_silverMedal_amount = silverAmount;
 	}
 	
 	public static void SetConvLimit(int limitAmount)
 	{
 		VelnodexCloud.SetInt("player_gold_conversion_limit", limitAmount);
+		player_gold_conversion_limit = limitAmount;
 	}
 }

@@ -138,7 +138,7 @@ public class Utils
         if(part != null && part.GetComponent<Rigidbody>() == null)
         { 
             part.name = part.name + "_free"; 
-            part.AddComponent<TimedDestroy>().timeOut = 10; 
+            part.AddComponent<TimedDestroy>().ApplyTime(10); 
             
             Rigidbody rigidB = part.AddComponent<Rigidbody>(); 
             rigidB.velocity = velocity;
