@@ -88,7 +88,7 @@ public class EjectionPilotController : MonoBehaviour {
 			rigCan.AddForce(-t.forward * 5 * 1000f);
 			rigCan.angularVelocity = new Vector3(40f, 0f, 0f);
 			goCanopy.transform.parent = null;
-			goCanopy.AddComponent<TimedDestroy>().timeOut = 20f;
+			goCanopy.AddComponent<TimedDestroy>().ApplyTime(20f);
 		}
 		// Remote and AI pilots stop here, so only the local player's cameras and touch controls
 		// change.
@@ -249,7 +249,7 @@ public class EjectionPilotController : MonoBehaviour {
 
 	void AddColliderForSeat()
 	{
-		rigSeat.gameObject.AddComponent<TimedDestroy>().timeOut = 20f;
+		rigSeat.gameObject.AddComponent<TimedDestroy>().ApplyTime(20f);
 	}
 
 	/// <summary>

@@ -173,7 +173,7 @@ public class EjectionSeatManager : MonoBehaviour {
 		rigCan.AddForce(-t.forward * 5 * 1000f);
 		rigCan.angularVelocity = new Vector3(40f, 0f, 0f);
 		
-		goEjectCanopy.AddComponent<TimedDestroy>().timeOut = 20f;
+		goEjectCanopy.AddComponent<TimedDestroy>().ApplyTime(20f);
 	}
 
 	void AutoThrottleDown()

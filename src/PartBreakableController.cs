@@ -115,7 +115,7 @@ public class PartBreakableController : MonoBehaviour
 		}
 		if (gameObject) {
 			// The part gets a TimedDestroy with a 60 s timeout.
-			gameObject.AddComponent<TimedDestroy> ().timeOut = 60f;
+			gameObject.AddComponent<TimedDestroy> ().ApplyTime(60f);
 		}
 		// The part stays parented for one more second before detaching.
 		Invoke ("SlowBreakFree", 1f);

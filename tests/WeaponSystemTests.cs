@@ -765,6 +765,10 @@ public class WeaponSystemTests
 		Assert.False(tail.targetToDestroyGameObjects[0].activeSelf);
 		Host.Run(1f);
 		Assert.Null(part.transform.parent);
+		Host.Run(30f);
+		Assert.True(part != null);   // a broken part stays for 60 s
+		Host.Run(30f);
+		Assert.True(part == null);
 	}
 
 	[Fact]
