@@ -65,6 +65,7 @@ public class ActionBarrelRoll : MonoBehaviour {
     /// OnEnable.
     /// </summary>
     void OnDisable(){
+        CancelInvoke();
         auto.enable_AutoThrottle = true;
         SendMessageUpwards("ActionCompleted");
         Debug.Log ("AI Completed a Barrel Roll");

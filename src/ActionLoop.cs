@@ -50,9 +50,9 @@ public class ActionLoop : MonoBehaviour {
 
 
             //full loop
-            if (aircraft.pitchAngle>=-20){
-                // Full loop ends when pitch is -20 or higher, and the autopilot holds the exit
-                // altitude.
+            if (aircraft.pitchAngle>=-20 && aircraft.pitchAngle<=20 && Mathf.Abs(aircraft.bankAngle)<90){
+                // Full loop ends upright within 20 of level, after the back half, and the autopilot
+                // holds the exit altitude.
                 autopilot.setASL = aircraft.altitude;
                 CancelInvoke ("Update_Stage2");
                 gameObject.SetActive(false);

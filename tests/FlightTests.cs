@@ -120,6 +120,9 @@ public class FlightTests
 		float l2 = lift(500f, 2f), l8 = lift(500f, 8f), l16 = lift(500f, 16f), l22 = lift(500f, 22f);
 		Assert.True(0f < l2 && l2 < l8 && l8 < l16, l2 + " " + l8 + " " + l16);
 		Assert.True(l22 < l16 * 0.6f, "past the stall " + l22);
+		float d22 = wing.drag;
+		lift(500f, 2f);
+		Assert.True(wing.drag > 0f && wing.drag < d22 / 3f, "drag " + wing.drag + " " + d22);
 		Assert.InRange(lift(6000f, 8f) / l8, 0.5f, 0.6f);
 	}
 
@@ -373,5 +376,59 @@ public class FlightTests
 		float before = tanks[1].currentFuel_L;
 		Host.Run(1f);
 		Assert.Equal(fuel.flowRate_L_per_second, before - tanks[1].currentFuel_L, 2);
+	}
+
+	[Fact]
+	public void BlackoutDarkensPastTheProfileMaxGRedoutUnderNegativeGAndEachPassAddsGGain()
+	{
+		Host.Reset();
+		PlayerPrefs.DeleteAll();
+		GlobalNetwork.isNoBlackOut = false;
+		float profileG = GlobalPilotProfile.profileMaxG;
+		GlobalPilotProfile.profileMaxG = 4f;
+		GlobalPilotProfile.gGainFactor = 0.01f;
+		GlobalGameSession.gGain = 0f;
+		new GameObject("Plane").tag = "Player";
+		GameObject go = new GameObject("BlackOut");
+		go.SetActive(false);
+		go.transform.SetParent(new GameObject("Cockpit").transform);
+		AudioSource sound = go.AddComponent<AudioSource>();
+		BlackOutRedOutController fx = go.AddComponent<BlackOutRedOutController>();
+		fx.renderer1 = go.AddComponent<MeshRenderer>();
+		fx.renderer3 = new GameObject("Outer").AddComponent<MeshRenderer>();
+		go.SetActive(true);
+		Host.Step();
+
+		GlobalGameSession.gLoad = 5f;    // as the G-meter publishes it
+		Host.Run(10f);
+		Assert.InRange(fx.alfa, 0.9f, 0.93f);    // 1 - e^-2.5
+		Assert.True(fx.renderer1.enabled);
+		Assert.False(BlackOutRedOutController.showHUD);
+		Assert.Equal(0.3f, go.transform.localScale.x, 3);
+		Assert.Equal(new Color(0f, 0f, 0f, fx.alfa), fx.renderer3.material.color);
+		Assert.Equal(fx.alfa, sound.volume, 2);
+		Assert.Equal(0.01f, PlayerPrefs.GetFloat("gGain"), 4);    // once for the whole pass
+
+		GlobalGameSession.gLoad = -1.5f;
+		Host.Run(10f);
+		Assert.InRange(fx.renderer1.material.color.r, 0.9f, 0.93f);
+		GlobalGameSession.gLoad = 5f;    // a second pass
+		Host.Step();
+		Assert.Equal(0.02f, GlobalGameSession.gGain, 4);
+
+		GlobalGameSession.gLoad = 0f;
+		Host.Run(20f);
+		Assert.False(fx.renderer1.enabled);
+		Assert.True(BlackOutRedOutController.showHUD);
+
+		GlobalNetwork.isNoBlackOut = true;    // the option switches the whole overlay off
+		GameObject off = new GameObject("Off");
+		off.AddComponent<AudioSource>();
+		off.transform.SetParent(new GameObject("Cockpit2").transform);
+		off.AddComponent<BlackOutRedOutController>();
+		Assert.False(off.transform.parent.gameObject.activeSelf);
+		GlobalNetwork.isNoBlackOut = false;
+		GlobalPilotProfile.profileMaxG = profileG;
+		GlobalGameSession.gGain = 0f;
 	}
 }
