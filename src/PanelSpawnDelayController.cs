@@ -69,6 +69,7 @@ public class PanelSpawnDelayController : MonoBehaviour
 		case 1:
 			// Mode 1 respawns as the selected country's 20 mm gun.
 			Global.PlayerAircraftName = "AA_" + GlobalPilotProfile.selectedCountry + "_20mm_single_player";
+			Global.PlayerAircraftType = AircraftInfo.AircraftType.aa.ToString ();
 			flightEnvironmentObject.BroadcastMessage ("ReSpawnPlayer", false, SendMessageOptions.DontRequireReceiver);
 			break;
 		}

@@ -40,6 +40,7 @@ public class PausePanelScript : MonoBehaviour
 		case 1:
 			// Mode 1 respawns as the selected country's 20 mm gun.
 			Global.PlayerAircraftName = "AA_" + GlobalPilotProfile.selectedCountry + "_20mm_single_player";
+			Global.PlayerAircraftType = AircraftInfo.AircraftType.aa.ToString ();
 			FlightEnvironmentObject.BroadcastMessage ("ReSpawnPlayer", false, SendMessageOptions.DontRequireReceiver);
 			break;
 		}
