@@ -14,7 +14,19 @@ namespace UnityEngine
 		}
 
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get; set; } = true;
+		bool visible = true;
+
+		// Host side: a change is sent to the object's scripts as OnBecameVisible / OnBecameInvisible.
+		public bool isVisible
+		{
+			get { return visible; }
+			set
+			{
+				if (visible == value) return;
+				visible = value;
+				gameObject.SendMessage(value ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+			}
+		}
 		public bool castShadows { get; set; } = true;
 		public bool receiveShadows { get; set; } = true;
 
