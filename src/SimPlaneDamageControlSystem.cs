@@ -90,9 +90,9 @@ public class SimPlaneDamageControlSystem : MonoBehaviour
 	 */
 	void PlaneDamageSync(string partName)
     {
-		// This is the left aileron only until the switch picks the right set. An unknown partName
-		// still broadcasts the left aileron renders and sends the sync.
-		GameObject[] renders = ail_left_renders;
+		// Empty until the switch picks a set, so a part this script doesn't own (a wing synced from
+		// SimPlaneDamage) breaks no surface; the sync is still sent.
+		GameObject[] renders = new GameObject[0];
 		string hudMSG = string.Empty;
 		switch (partName)
 		{
