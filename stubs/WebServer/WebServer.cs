@@ -102,37 +102,44 @@ public static class WebServer
 			HttpListenerContext context;
 			try { context = listener.GetContext(); }
 			catch (Exception) { return; }
-			string reply;
-			int status = 200;
-			try
-			{
-				Call call = Parse(context.Request);
-				lock (sync)
-				{
-					calls.Add(call);
-					reply = Answer(call);
-				}
-				if (reply == null)
-				{
-					status = 404;
-					reply = "Not Found";
-				}
-			}
-			catch (Exception e)
-			{
-				status = 500;
-				reply = e.Message;
-			}
-			try
-			{
-				byte[] bytes = Encoding.UTF8.GetBytes(reply);
-				context.Response.StatusCode = status;
-				context.Response.ContentLength64 = bytes.Length;
-				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-				context.Response.Close();
-			}
-			catch (Exception) { }
+			// each request on its own thread and connection, so one slow client holds up no other
+			ThreadPool.QueueUserWorkItem(_ => Handle(context));
 		}
+	}
+
+	static void Handle(HttpListenerContext context)
+	{
+		string reply;
+		int status = 200;
+		try
+		{
+			Call call = Parse(context.Request);
+			lock (sync)
+			{
+				calls.Add(call);
+				reply = Answer(call);
+			}
+			if (reply == null)
+			{
+				status = 404;
+				reply = "Not Found";
+			}
+		}
+		catch (Exception e)
+		{
+			status = 500;
+			reply = e.Message;
+		}
+		try
+		{
+			byte[] bytes = Encoding.UTF8.GetBytes(reply);
+			context.Response.StatusCode = status;
+			context.Response.KeepAlive = false;
+			context.Response.ContentLength64 = bytes.Length;
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+		}
+		catch (Exception) { }
 	}
 
 	static Call Parse(HttpListenerRequest request)
