@@ -12,6 +12,7 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient();
 
 		readonly string address;
+		readonly int startFrame = Time.frameCount;	// as in Unity, no answer comes within the frame that asked
 		volatile bool done;
 		byte[] body = new byte[0];
 		string failure;
@@ -49,11 +50,11 @@ namespace UnityEngine
 		}
 
 		public string url { get { return address; } }
-		public bool isDone { get { return done; } }
-		public override bool keepWaiting { get { return !done; } }
+		public bool isDone { get { return done && Time.frameCount > startFrame; } }
+		public override bool keepWaiting { get { return !isDone; } }
 		// null while running and on success.
-		public string error { get { return done ? failure : null; } }
-		public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
+		public string error { get { return isDone ? failure : null; } }
+		public string text { get { return isDone ? Encoding.UTF8.GetString(body) : ""; } }
 
 		public static string EscapeURL(string s)
 		{
