@@ -132,7 +132,6 @@ public class MenuTests
 	public void FinishingAllUpgradesUnlocksTheNextAircraftsButton()
 	{
 		NewCloud();
-		Host.IsDebugBuild = false;
 		Application.LoadLevel("MainUI");
 		MessageBoxCaller box = NewBox();
 
@@ -191,7 +190,6 @@ public class MenuTests
 	public void BuyingWithGoldTakesThePriceOrOffersMoreGold()
 	{
 		NewCloud();
-		Host.IsDebugBuild = false;
 		MessageBoxCaller box = NewBox();
 		MenuManager medalMenu = Go("Medal Button").AddComponent<MenuManager>();
 		medalMenu.menuPanel = Go("Medal Panel");

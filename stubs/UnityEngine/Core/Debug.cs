@@ -7,9 +7,10 @@ namespace UnityEngine
 	{
 		static bool s_InCallback;
 
+		// A release build: the game's debug unlocks of aircraft and purchases stay shut.
 		public static bool isDebugBuild
 		{
-			get { return Host.IsDebugBuild; }
+			get { return false; }
 		}
 
 		public static void Log(object message) { Write(message, LogType.Log, null); }

@@ -12,8 +12,6 @@ namespace UnityEngine
 		public static float frameTime = 0.02f;
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		public static bool IsEditor;
-		// Debug.isDebugBuild (a development build); Reset sets it back to true.
-		public static bool IsDebugBuild = true;
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage Language = SystemLanguage.English;
 		public static string Version = "1.0";
@@ -76,7 +74,6 @@ namespace UnityEngine
 			Time.Reset();
 			Application.ResetLog();
 			Application.s_Quit = false;
-			IsDebugBuild = true;
 			Application.s_LevelName = "";
 			Application.s_Level = 0;
 			s_PendingLevel = null;
