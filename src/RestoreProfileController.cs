@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections;
 using Crosstales.BWF;
 
 /// <summary>
@@ -42,5 +43,32 @@ public class RestoreProfileController : MonoBehaviour {
 		SendMessageUpwards(MessageBoxCaller.MessageBoxInputLimit, 20);
 		SendMessageUpwards(MessageBoxCaller.MessageBoxInputContentType, InputField.ContentType.Password);
 		SendMessageUpwards(MessageBoxCaller.MessageBoxInput, gameObject);
+	}
+	
+	/// <summary>
+	/// The email answer leads to the password prompt. The password answer asks the server for the
+	/// profile's restore code, as registration stored it, and the cloud restore then overwrites the
+	/// local profile.
+	/// </summary>
+	public IEnumerator MsgBoxOKInputButton_clicked(string value)
+	{
+		if (email == null) {
+			email = value.Trim().ToLower();
+			PromptForPassword();
+			yield break;
+		}
+		password = value;
+		UILoadingPanel.SetActive(true);
+		WWW www = FindObjectOfType<VelnodexCloudAPI>().DeviceRestore(email, GlobalSecurity.StringEnc(password));
+		email = null;
+		while (!www.isDone) yield return null;
+		UILoadingPanel.SetActive(false);
+		
+		if (www.error != null || www.text == string.Empty) {
+			SendMessageUpwards(MessageBoxCaller.MessageBox_Text, "Unable to find a profile with this email and password.");
+			SendMessageUpwards(MessageBoxCaller.MessageBoxOKNoReturn);
+		} else {
+			SendMessageUpwards("RestoreGameData", www.text);
+		}
 	}
 }

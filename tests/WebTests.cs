@@ -376,6 +376,41 @@ public class WebTests
 		Assert.Equal("G123", PlayerPrefs.GetString("GCPlayerID"));
 	}
 
+	// The server knows the profile by a hash of the email and the stored password; its restore code
+	// then brings the saved data back.
+	[Fact]
+	public void ProfileRestoresByEmailAndPassword()
+	{
+		Fresh();
+		WebServer.saves["device:CODE7"] = new[] { "{player_goldMedal_amount=40}", "{profileMaxG=3}", "{profileCallsign=Back1}" };
+		WebServer.restoreCodes[GlobalSecurity.StringEnc("me@pilot.example" + GlobalSecurity.StringEnc("secret1"))] = "CODE7";
+		GameObject cloud = CloudManagers();
+		GameObject restore = new GameObject("Restore");
+		restore.SetActive(false);
+		restore.transform.SetParent(cloud.transform);
+		RestoreProfileController controller = restore.AddComponent<RestoreProfileController>();
+		controller.UILoadingPanel = new GameObject("Loading");
+		restore.SetActive(true);
+
+		foreach (string password in new[] { "wrong1", "secret1" })
+		{
+			controller.PromptForRestoreProfile();
+			box.btnYes.onClick.Invoke();
+			Assert.Equal("Please type your registered email address", box.txtMessage.text);
+			box.inputField.text = " Me@Pilot.example ";
+			box.btnOK.onClick.Invoke();
+			Assert.Equal("Please type your password", box.txtMessage.text);
+			string answer = Typed(password);
+			Assert.False(controller.UILoadingPanel.activeSelf);
+			if (password == "wrong1")
+				Assert.StartsWith("Unable to find a profile", answer);
+			else
+				Assert.Equal("Data restored successfully.", answer);
+		}
+		Assert.Equal(40, GlobalPilotProfile.player_goldMedal_amount);
+		Assert.Equal("Back1", GlobalPilotProfile.profileCallsign);
+	}
+
 	// The periodic save goes by day of year: a save stored on a later day number was last year's.
 	[Fact]
 	public void GameCenterSavesEveryFewDaysAcrossNewYear()

@@ -35,6 +35,7 @@ public static class WebServer
 	public static readonly HashSet<string> bannedDevices = new HashSet<string>();
 	public static readonly Dictionary<string, string> generalInfo = new Dictionary<string, string>();
 	public static readonly Dictionary<string, string> keyValues = new Dictionary<string, string>();
+	public static readonly Dictionary<string, string> restoreCodes = new Dictionary<string, string>();	// DeviceRestore id -> a device's restore code
 	public static readonly Dictionary<string, int> promoCodes = new Dictionary<string, int>();	// claimed once
 	public static readonly Dictionary<string, string[]> leaderboard = new Dictionary<string, string[]>();	// by player ID
 	public static readonly List<Call> calls = new List<Call>();
@@ -74,7 +75,7 @@ public static class WebServer
 		lock (sync)
 		{
 			accounts.Clear(); saves.Clear(); callsigns.Clear(); vipDevices.Clear(); bannedDevices.Clear();
-			generalInfo.Clear(); keyValues.Clear(); promoCodes.Clear(); leaderboard.Clear(); calls.Clear();
+			generalInfo.Clear(); keyValues.Clear(); restoreCodes.Clear(); promoCodes.Clear(); leaderboard.Clear(); calls.Clear();
 		}
 	}
 
@@ -225,7 +226,7 @@ public static class WebServer
 				callsigns.Add(Lower(c["new_callsign"]));
 				return c["new_callsign"];
 			case "DeviceRestore.php":
-				return "";	// the id is a hash this server cannot match to a stored profile
+				return restoreCodes.TryGetValue(c["id"] ?? "", out v) ? v : "";	// the id is a hash that only the game computes
 			case "Time.php":
 				return DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
 			case "PromoCodeClaim.php":
