@@ -51,16 +51,7 @@ public class CoreTests : IDisposable
 
 	static MessageBoxCaller NewBox()
 	{
-		MessageBoxCaller box = Off<MessageBoxCaller>();
-		box.panel = new GameObject("Panel");
-		box.panel.transform.SetParent(box.transform);
-		box.txtMessage = box.panel.AddComponent<Text>();
-		box.btnOK = Ui<Button>(); box.btnYes = Ui<Button>(); box.btnNo = Ui<Button>(); box.btnCancel = Ui<Button>();
-		box.inputField = Ui<InputField>();
-		foreach (Component c in new Component[] { box.btnOK, box.btnYes, box.btnNo, box.btnCancel, box.inputField })
-			c.transform.SetParent(box.panel.transform);
-		box.gameObject.SetActive(true);
-		return box;
+		return MessageBoxTests.NewBox();
 	}
 
 	static void Until(Func<bool> done)

@@ -68,16 +68,7 @@ public class MenuPanelTests : IDisposable
 
 	static MessageBoxCaller NewBox()
 	{
-		MessageBoxCaller box = Off<MessageBoxCaller>("MessageBox");
-		box.panel = Go("Panel", box.transform);
-		box.txtMessage = box.panel.AddComponent<Text>();
-		box.btnOK = Child<Button>(box.panel, "OK");
-		box.btnYes = Child<Button>(box.panel, "Yes");
-		box.btnNo = Child<Button>(box.panel, "No");
-		box.btnCancel = Child<Button>(box.panel, "Cancel");
-		box.inputField = Child<InputField>(box.panel, "Input");
-		On(box);
-		return box;
+		return MessageBoxTests.NewBox();
 	}
 
 	static MessageBoxCaller NewCloud()

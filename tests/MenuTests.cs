@@ -21,18 +21,7 @@ public class MenuTests
 	// The menu scene's message box, named as AircraftInfo looks it up; callers sit under it.
 	static MessageBoxCaller NewBox()
 	{
-		GameObject go = Go("UI_controller");
-		go.SetActive(false);
-		MessageBoxCaller box = go.AddComponent<MessageBoxCaller>();
-		box.panel = Go("Panel", go.transform);
-		box.txtMessage = box.panel.AddComponent<Text>();
-		box.btnOK = Child<Button>(box.panel, "OK");
-		box.btnYes = Child<Button>(box.panel, "Yes");
-		box.btnNo = Child<Button>(box.panel, "No");
-		box.btnCancel = Child<Button>(box.panel, "Cancel");
-		box.inputField = Child<InputField>(box.panel, "Input");
-		go.SetActive(true);
-		return box;
+		return MessageBoxTests.NewBox("UI_controller");
 	}
 
 	static void NewCloud()

@@ -5,9 +5,9 @@ using Xunit;
 public class MessageBoxTests
 {
 	// The box as the menu scene holds it: the caller's button sits under the box's object.
-	static MessageBoxCaller NewBox()
+	internal static MessageBoxCaller NewBox(string name = "MessageBox")
 	{
-		GameObject go = new GameObject("MessageBox");
+		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		MessageBoxCaller box = go.AddComponent<MessageBoxCaller>();
 		box.panel = new GameObject("Panel");

@@ -17,18 +17,7 @@ public class StoreTests
 		cloud.AddComponent<VelnodexCloudAPI>();
 		cloud.AddComponent<AntiArtMoneyCheat>();
 		Global.gameVersion = "1.25";
-		GameObject go = new GameObject("MessageBox");
-		go.SetActive(false);
-		MessageBoxCaller box = go.AddComponent<MessageBoxCaller>();
-		box.panel = Child(go, "Panel");
-		box.txtMessage = box.panel.AddComponent<Text>();
-		box.btnOK = Child(box.panel, "OK").AddComponent<Button>();
-		box.btnYes = Child(box.panel, "Yes").AddComponent<Button>();
-		box.btnNo = Child(box.panel, "No").AddComponent<Button>();
-		box.btnCancel = Child(box.panel, "Cancel").AddComponent<Button>();
-		box.inputField = Child(box.panel, "Input").AddComponent<InputField>();
-		go.SetActive(true);
-		return box;
+		return MessageBoxTests.NewBox();
 	}
 
 	static GameObject Child(GameObject parent, string name)

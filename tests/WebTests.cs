@@ -23,20 +23,7 @@ public class WebTests
 		VelnodexCloudDataStorageManager.access_token = null;
 		new GameObject("Cloud").AddComponent<VelnodexCloudDataSaveRestoreManager>();
 		new GameObject("API").AddComponent<VelnodexCloudAPI>();
-		GameObject go = new GameObject("MessageBox");
-		go.SetActive(false);
-		box = go.AddComponent<MessageBoxCaller>();
-		box.panel = new GameObject("Panel");
-		box.panel.transform.SetParent(go.transform);
-		box.txtMessage = box.panel.AddComponent<Text>();
-		box.btnOK = new GameObject("OK").AddComponent<Button>();
-		box.btnYes = new GameObject("Yes").AddComponent<Button>();
-		box.btnNo = new GameObject("No").AddComponent<Button>();
-		box.btnCancel = new GameObject("Cancel").AddComponent<Button>();
-		box.inputField = new GameObject("Input").AddComponent<InputField>();
-		foreach (Component c in new Component[] { box.btnOK, box.btnYes, box.btnNo, box.btnCancel, box.inputField })
-			c.transform.SetParent(box.panel.transform);
-		go.SetActive(true);
+		box = MessageBoxTests.NewBox();
 	}
 
 	// A component on a new inactive object under the message box: set its fields, then activate.
