@@ -40,6 +40,8 @@ public class SlotCreater : MonoBehaviour {
 			sample.itemPrice.text = item.price;
 			sample.itemImage.sprite = item.icon;
 			slot.name = item.upgradeCode + "_" + item.upgradeIndex;
+			Info bought = item;
+			sample.itembutton.onClick.AddListener (() => FindObjectOfType<UpgradeManager> ().SlotClicked (bought));
 			slot.transform.SetParent (slotParent, false);
 		}
 	}

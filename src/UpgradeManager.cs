@@ -36,4 +36,35 @@ public class UpgradeManager : MonoBehaviour
         // Drops this question's Yes handlers so a later question does not run them too.
         QPYesButton.onClick.RemoveAllListeners();
     }
+
+    /// <summary>
+    /// A slot's button. The stored index is the highest bought, so only the next slot is for sale.
+    /// </summary>
+    public void SlotClicked(SlotCreater.Info item)
+    {
+        if (item.upgradeIndex != VelnodexCloud.GetInt(item.upgradeCode, -1) + 1) return;
+        QuestionPanel.SetActive(true);
+        QPYesButton.onClick.AddListener(() => BuyUpgrade(item));
+    }
+
+    void BuyUpgrade(SlotCreater.Info item)
+    {
+        CancelClicked();
+        GlobalPilotProfile._LoadSettings();
+        // The price text is "<gold> G".
+        priceTest = item.price.Split(' ');
+        int price = int.Parse(priceTest[0]);
+        if (price <= GlobalPilotProfile.player_goldMedal_amount)
+        {
+            GlobalPilotProfile.SetGoldAmount(GlobalPilotProfile.player_goldMedal_amount - price);
+            GlobalPilotProfile.SaveSettings();
+            VelnodexCloud.SetInt(item.upgradeCode, item.upgradeIndex);
+            SendMessageUpwards(VelnodexCloudAPIAccess.SaveTransactionData, "Purchased: " + item.upgradeCode + "_" + item.upgradeIndex);
+        }
+        else
+        {
+            SendMessageUpwards(MessageBoxCaller.MessageBox_Text, BuyButtonManager.notEnoughMoneyMsg);
+            SendMessageUpwards(MessageBoxCaller.MessageBoxOKNoReturn);
+        }
+    }
 }

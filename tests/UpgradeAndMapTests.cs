@@ -28,8 +28,8 @@ public class UpgradeAndMapTests
 		return info;
 	}
 
-	[Fact]
-	public void UpgradeScreenListsTheChosenTypesSlotsOfTheSelectedAircraft()
+	// the upgrade screen under the message box: two upgrade panels and the selected P-40 with two engine upgrades
+	static SlotCreater UpgradeScreen(out SlotCreater weapons, out GameObject upgradeGo)
 	{
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
@@ -37,13 +37,14 @@ public class UpgradeAndMapTests
 
 		GameObject slot = Host.NewPrefab("UI/UpgradeSlot");
 		SampleItem sample = slot.AddComponent<SampleItem>();
+		sample.itembutton = slot.AddComponent<Button>();
 		sample.itemName = Child<Text>(slot, "Name");
 		sample.itemPrice = Child<Text>(slot, "Price");
 		sample.itemImage = Child<Image>(slot, "Image");
 
 		GameObject mainPanels = new GameObject("Main Panels");
 		SlotCreater engines = Panel(mainPanels, UpgradeList.UpgradeType.Engine, slot);
-		SlotCreater weapons = Panel(mainPanels, UpgradeList.UpgradeType.Weapon, slot);
+		weapons = Panel(mainPanels, UpgradeList.UpgradeType.Weapon, slot);
 		mainPanels.AddComponent<MenuPanelRef>().refPanels = new[] { engines.gameObject, weapons.gameObject };
 
 		// the selected aircraft on the display stand, with its engine upgrades
@@ -60,12 +61,25 @@ public class UpgradeAndMapTests
 		info.upgradeLists = new[] { engineList };
 		plane.SetActive(true);
 
-		GameObject upgradeGo = new GameObject("Upgrade Panel");
+		upgradeGo = new GameObject("Upgrade Panel");
 		upgradeGo.SetActive(false);
+		upgradeGo.transform.SetParent(MessageBoxTests.NewBox().transform);
 		UpgradeManager upgrades = upgradeGo.AddComponent<UpgradeManager>();
 		upgrades.goAircraftDisplay = display;
 		upgrades.tutorial = new GameObject("Tutorial");
+		upgrades.QuestionPanel = new GameObject("Question");
+		upgrades.QPYesButton = Child<Button>(upgrades.QuestionPanel, "Yes");
+		upgrades.QuestionPanel.SetActive(false);
 		upgradeGo.SetActive(true);
+		return engines;
+	}
+
+	[Fact]
+	public void UpgradeScreenListsTheChosenTypesSlotsOfTheSelectedAircraft()
+	{
+		SlotCreater weapons;
+		GameObject upgradeGo;
+		SlotCreater engines = UpgradeScreen(out weapons, out upgradeGo);
 
 		Assert.Equal(2, engines.slotParent.childCount);
 		Assert.Equal(0, weapons.slotParent.childCount);
@@ -80,6 +94,42 @@ public class UpgradeAndMapTests
 		Host.Step();
 		Assert.Equal(2, engines.slotParent.childCount);
 		Assert.Equal(2, engines.itemList.Count);
+	}
+
+	[Fact]
+	public void TappingTheNextUpgradeAndYesBuysItWithGold()
+	{
+		SlotCreater weapons;
+		GameObject upgradeGo;
+		SlotCreater engines = UpgradeScreen(out weapons, out upgradeGo);
+		UpgradeManager upgrades = upgradeGo.GetComponent<UpgradeManager>();
+		MessageBoxCaller box = upgradeGo.GetComponentInParent<MessageBoxCaller>();
+		GlobalPilotProfile.SetGoldAmount(500);
+		Button first = engines.slotParent.GetChild(0).GetComponent<SampleItem>().itembutton;
+		Button second = engines.slotParent.GetChild(1).GetComponent<SampleItem>().itembutton;
+
+		// the second upgrade is not for sale before the first
+		second.onClick.Invoke();
+		Assert.False(upgrades.QuestionPanel.activeSelf);
+
+		first.onClick.Invoke();
+		Assert.True(upgrades.QuestionPanel.activeSelf);
+		upgrades.QPYesButton.onClick.Invoke();
+		Assert.False(upgrades.QuestionPanel.activeSelf);
+		Assert.Equal(300, GlobalPilotProfile.player_goldMedal_amount);
+		Assert.Equal(0, VelnodexCloud.GetInt("US_P40_Engine"));
+		Host.Step();
+		UpgradeList engineList = Object.FindObjectOfType<UpgradeList>();
+		Assert.Equal("Supercharger", engineList.defaultItemDesc);
+		Assert.Equal(1, engineList.upgradePurchasedCount());
+
+		// 400 G against 300: nothing is bought and the message box says why
+		second.onClick.Invoke();
+		upgrades.QPYesButton.onClick.Invoke();
+		Assert.Equal(300, GlobalPilotProfile.player_goldMedal_amount);
+		Assert.Equal(0, VelnodexCloud.GetInt("US_P40_Engine"));
+		Assert.True(box.panel.activeSelf);
+		Assert.Equal(BuyButtonManager.notEnoughMoneyMsg, box.txtMessage.text);
 	}
 
 	[Fact]
