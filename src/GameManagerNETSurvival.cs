@@ -267,6 +267,7 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
         }
 
         RPC_SpawnPlayerAt(mySpawnSpotID);
+        BroadcastMessage("PhotonNetworkJoinedRoom");
     }
 
     void PlayerDestroyed() {
@@ -492,9 +493,6 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
                 mapPanel.SetActive(true);
             }
         }
-
-        // Sent after every spawn attempt, whether or not a spot was found.
-        BroadcastMessage("PhotonNetworkJoinedRoom");
     }
 
     void SlowMessage() {

@@ -53,4 +53,14 @@ public class StateSyncNET : MonoBehaviour {
 	void ReloadNetwork () { Send ("RPC_Reload"); }
 	void RepairNetwork () { Send ("RPC_Repair"); }
 	void SendGunTurretRotation (Vector2 turretRotation) { Send ("RPC_SendGunTurretRotation", turretRotation); }
+	void LandingGearUp () { Send ("RPC_LandingGearUp"); }
+	void LandingGearDown () { Send ("RPC_LandingGearDown"); }
+	void AfterburnON () { Send ("RPC_AfterburnON"); }
+	void AfterburnOFF () { Send ("RPC_AfterburnOFF"); }
+	void UpdatePilotHeadRotation (Vector2 headRotation) { Send ("RPC_UpdatePilotHeadRotation", headRotation); }
+	void StruckWater () { Send ("RPC_StruckWater"); }
+
+	// Messages broadcast on the aircraft. The target goes by its root's name, "<name>~<viewID>".
+	void Destroyed () { Send ("RPC_Destroyed"); }
+	void SetSemiActiveTarget (Transform target) { Send ("RPC_SetSemiActiveTarget", target.root.name); }
 }

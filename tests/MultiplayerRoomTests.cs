@@ -203,7 +203,7 @@ public class MultiplayerRoomTests : IDisposable
 	}
 
 	// Joined its own room in Easy mode, where another player already took spot 0, and spawned.
-	static GameManagerNETSurvival Spawned(GameObject[] spots)
+	internal static GameManagerNETSurvival Spawned(GameObject[] spots)
 	{
 		PhotonNetwork.gameVersion = "v";
 		Go("Sea", null, "SeaLevel");
