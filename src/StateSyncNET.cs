@@ -63,4 +63,5 @@ public class StateSyncNET : MonoBehaviour {
 	// Messages broadcast on the aircraft. The target goes by its root's name, "<name>~<viewID>".
 	void Destroyed () { Send ("RPC_Destroyed"); }
 	void SetSemiActiveTarget (Transform target) { Send ("RPC_SetSemiActiveTarget", target.root.name); }
+	void ClearSemiActiveTarget () { Send ("RPC_ClearSemiActiveTarget"); }
 }
