@@ -2,8 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// Flies the aircraft to tTarget through its autopilot: banks toward it and holds its height.
-/// Within waypointRadius it sends AI_WaypointReached once per waypoint, upward with the waypoint
-/// and to the waypoint with this object, then goes on to the waypoint's nextWP if it has one.
+/// Within waypointRadius it sends AI_WaypointReached once per waypoint to the waypoint with this
+/// object, then goes on to the waypoint's nextWP if it has one. A route waypoint (one with a nextWP)
+/// is only passed; a point with none, such as a bomber's initial point, is reported upward with the
+/// waypoint (AI_Bomber releases on it).
 /// </summary>
 public class AI_FixedWing_Aircraft : MonoBehaviour
 {
@@ -41,12 +43,15 @@ public class AI_FixedWing_Aircraft : MonoBehaviour
 		{
 			reachedWP = tTarget;
 			GameObject wp = tTarget.gameObject;
-			SendMessageUpwards("AI_WaypointReached", wp, SendMessageOptions.DontRequireReceiver);
 			wp.SendMessage("AI_WaypointReached", gameObject, SendMessageOptions.DontRequireReceiver);
 			WayPoint next = wp.GetComponent<WayPoint>();
 			if (next && next.nextWP)
 			{
 				tTarget = next.nextWP.transform;
+			}
+			else
+			{
+				SendMessageUpwards("AI_WaypointReached", wp, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

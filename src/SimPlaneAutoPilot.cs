@@ -110,8 +110,8 @@ public class SimPlaneAutoPilot : MonoBehaviour
             statsText.Clear();
         }
 
-        // When offline, the autopilot engages automatically half a second after start.
-        if(!Global.playOnlineMode)
+        // When offline, a player's (not an AI's) autopilot engages automatically half a second after start.
+        if(!Global.playOnlineMode && !isAI)
         {
             Invoke("StartAutoPilot", 0.5f);
         }

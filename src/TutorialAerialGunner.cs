@@ -74,6 +74,7 @@ public class TutorialAerialGunner : MonoBehaviour {
 		while (NaviText.isBusy) {
 			yield return new WaitForSeconds(1f);
 		}
+		Invoke("MissionEnded", 90f);
 		
 		// Kill checks start 10 seconds after the countdown ends, plus one second of repeat delay.
 		yield return new WaitForSeconds(10f);
@@ -92,6 +93,7 @@ public class TutorialAerialGunner : MonoBehaviour {
 
 	void MissionEnded()
 	{
+		CancelInvoke();
 		if (GlobalGameSession.my_Air_kills >= 4) {
 			// Pays only while balance plus award stays below the limit. With a limit of 10000 and
 			// an award of 2000, a balance of 7999 pays and 8000 does not.

@@ -8,6 +8,7 @@ public static class Prefabs
 	public const string PlayerPath = "MainPrefabs/Aircrafts/Players/";
 	public const string TerrainPath = "Terrains/";
 	public const string TerrainName = "Terrain_Test_Valley";
+	public const string MissionPath = "Missions/";
 	public const string Aircraft = "P51D_player";
 
 	static GameObject Child(GameObject parent, string name, float x = 0, float y = 0, float z = 0)
@@ -351,6 +352,7 @@ public static class Prefabs
 		ground.size = new Vector3(20000f, 20f, 20000f);
 		ground.center = new Vector3(0, 90f, 0);
 		terrain.layer = 8;
+		Host.NewPrefab(MissionPath + "default");    // the mission of a random map: nothing in it
 
 		GameObject net = Host.NewPrefab(Aircraft + "_network");
 		net.AddComponent<PhotonView>();
@@ -393,8 +395,7 @@ public static class Prefabs
 		preset.aircraftNetworkPrefabName = Aircraft;
 		preset.aircraftType = "land_fighter";
 		preset.playerSide = 1;
-		preset.missionPrefabName = null;
-		preset.loadMission = false;
+		preset.missionPrefabName = "default";
 		preset.available_location_list = new string[0];
 		preset.alwaysActive = true;
 		GameManager game = gm.AddComponent<GameManager>();
@@ -411,6 +412,7 @@ public static class Prefabs
 		TerrainLoader loader = gm.AddComponent<TerrainLoader>();
 		loader.gameManager = game;
 		loader.terrainPath = TerrainPath;
+		gm.AddComponent<MissionLoader>().missionPath = MissionPath;
 		gm.SetActive(true);
 	}
 }

@@ -21,7 +21,7 @@ public class AiManoeuvreTests
 	static SimPlaneAutoPilot Plane(Vector3 pos, Vector3 velocity)
 	{
 		Host.Reset();
-		Global.playOnlineMode = false;    // offline: the autopilot engages itself after 0.5 s
+		Global.playOnlineMode = false;
 		SeaAndGround();
 		GameObject root = new GameObject("AI");
 		root.SetActive(false);
@@ -34,6 +34,7 @@ public class AiManoeuvreTests
 		ap.isAI = true;
 		plane.AddComponent<Heard>();
 		root.SetActive(true);
+		root.BroadcastMessage("StartAutoPilot");    // as the AI's ActionController does
 		Host.Run(0.6f);
 		Assert.True(ap.activate_auto_pilot);
 		return ap;
