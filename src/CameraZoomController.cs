@@ -42,6 +42,11 @@ public class CameraZoomController : MonoBehaviour {
 
 	}
 	
+	// Called by name through GamePadMainGamePlayController's SetFOV broadcast to the main camera.
+	void SetFOV(float fov){
+		currentFOV = fov;
+	}
+	
 	public bool allowResetZoom = true;
 
     /// <summary>

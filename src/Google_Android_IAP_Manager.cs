@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using Prime31;
 
 public class Google_Android_IAP_Manager : MonoBehaviour
@@ -44,5 +45,19 @@ public class Google_Android_IAP_Manager : MonoBehaviour
 
     void RestoreAdFreePurchase()
     {
+    }
+
+    // Billing's answer lists the owned purchases; the events consume those of the store's
+    // products, and an empty list means nothing to restore.
+    void RestorePurchase()
+    {
+        GoogleIABManager.queryInventorySucceededEvent += restoreInventoryEvent;
+        SendMessageUpwards("RequestItemData");
+    }
+
+    void restoreInventoryEvent(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+    {
+        GoogleIABManager.queryInventorySucceededEvent -= restoreInventoryEvent;
+        if (purchases.Count == 0) iapMan.NoPurchaseFound();
     }
 }

@@ -171,7 +171,6 @@ public class IAP_Manager : MonoBehaviour
 	public void MsgBoxYesButton_clicked() {
 		loadingPanel.SetActive(true);
 		BroadcastMessage("RestorePurchase", SendMessageOptions.DontRequireReceiver);
-		NoPurchaseFound(); // no billing controller declares RestorePurchase
 	}
 
 	private bool purchaseValidation(int grant) {

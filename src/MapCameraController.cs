@@ -42,6 +42,7 @@ public class MapCameraController : MonoBehaviour {
 		
 		myCamera.enabled = true;
 		
+		player = GameObject.FindGameObjectWithTag("Player");
 		if (player) {
 			// Autopilot runs while the map is open; DisableMap sends ResumeAutoPilot.
 			player.BroadcastMessage ("StartAutoPilot", SendMessageOptions.DontRequireReceiver);

@@ -59,7 +59,7 @@ public class PlayerLoginPanelController : MonoBehaviour
 			SendMessageUpwards (MessageBoxCaller.MessageBox_Text, "Unable to contact server! Try again later.");
 			SendMessageUpwards (MessageBoxCaller.MessageBoxOKNoReturn, gameObject);
 		} else if (www.text != null && www.text != string.Empty) {
-			if (www.text == email) {
+			if (www.text == email.ToLower ()) {
 				SendMessageUpwards (MessageBoxCaller.MessageBox_Text, "Your password has been reset.\nA temporary password sent to your email address: " + www.text);
 				SendMessageUpwards (MessageBoxCaller.MessageBoxOKNoReturn, gameObject);
 			} else {

@@ -166,6 +166,11 @@ public class SimHeatSeekMissile : MonoBehaviour
         mySide = -1;
     }
 
+    void SetSide(int side)
+    {
+        mySide = side;
+    }
+
     void SetOwnerPlayer(PhotonPlayer _ownerPlayer) //Network message
     {
         ownerPlayer = _ownerPlayer;

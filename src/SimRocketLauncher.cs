@@ -37,6 +37,11 @@ public class SimRocketLauncher : MonoBehaviour {
 		}	
 	}
 	
+	void SetSide(int side)
+	{
+		mySide = side;
+	}
+	
 	void SetOwnerPlayer(PhotonPlayer _ownerPlayer)
 	{
 		ownerPlayer = _ownerPlayer;

@@ -218,7 +218,7 @@ public class MenuPanelTests : IDisposable
 		loc.transform.position = new Vector3(x, 0f, 2000f);
 	}
 
-	static MapCameraController NewMap()
+	internal static MapCameraController NewMap()
 	{
 		Camera cam = Go("Map Camera").AddComponent<Camera>();
 		cam.transform.position = new Vector3(0f, 5000f, 0f);

@@ -8,7 +8,7 @@ using Xunit;
 public class StoreTests
 {
 	// The menu scene: the game's persistent managers and the message box that the store's UI sits under.
-	static MessageBoxCaller NewScene()
+	internal static MessageBoxCaller NewScene()
 	{
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
@@ -34,7 +34,7 @@ public class StoreTests
 
 	// The store panel with the inspector's four products (three gold tiers and ads-free) and the
 	// platform's billing controller under it.
-	static IAP_Manager NewStore(MessageBoxCaller box, GlobalDist.PlatformDistribution platform)
+	internal static IAP_Manager NewStore(MessageBoxCaller box, GlobalDist.PlatformDistribution platform)
 	{
 		GlobalDist.platDist = platform;
 		GameObject go = Child(box.gameObject, "Store");

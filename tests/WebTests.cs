@@ -12,7 +12,7 @@ public class WebTests
 	MessageBoxCaller box;
 
 	// A fresh run: the game's persistent managers and the message box of the menu scene.
-	void Fresh(bool wipe = true)
+	internal void Fresh(bool wipe = true)
 	{
 		Host.Reset();
 		if (wipe)
@@ -27,7 +27,7 @@ public class WebTests
 	}
 
 	// A component on a new inactive object under the message box: set its fields, then activate.
-	T Under<T>() where T : Component
+	internal T Under<T>() where T : Component
 	{
 		GameObject go = new GameObject(typeof(T).Name);
 		go.SetActive(false);
@@ -71,7 +71,7 @@ public class WebTests
 	}
 
 	// Types into the input box and clicks OK; the answer may come at once or after a request.
-	string Typed(string text)
+	internal string Typed(string text)
 	{
 		box.inputField.text = text;
 		box.txtMessage.text = "";
@@ -80,7 +80,7 @@ public class WebTests
 		return box.txtMessage.text;
 	}
 
-	PlayerLoginPanelController LoginPanel(string email, string password)
+	internal PlayerLoginPanelController LoginPanel(string email, string password)
 	{
 		PlayerLoginPanelController login = Under<PlayerLoginPanelController>();
 		login.gameObject.AddComponent<VelnodexCloudDataStorageManager>();
@@ -313,7 +313,7 @@ public class WebTests
 		Assert.Equal("Saver1", GlobalPilotProfile.profileCallsign);
 	}
 
-	GameObject CloudManagers()
+	internal GameObject CloudManagers()
 	{
 		GameObject cloud = Under<VelnodexCloudAPIAccess>().gameObject;
 		cloud.AddComponent<VelnodexCloudDataSaveRestoreManager>();

@@ -55,10 +55,17 @@ namespace Prime31
 			GoogleIABManager.BillingSupported();
 		}
 
-		// The store lists no products; the owned list holds only what a test completed.
+		// host side: the store's products by product id, empty unless a test lists some
+		public static readonly Dictionary<string, GoogleSkuInfo> catalogue = new Dictionary<string, GoogleSkuInfo>();
+
+		// The queried products that the catalogue lists; the owned list holds only what a test completed.
 		public static void queryInventory(string[] skus)
 		{
-			GoogleIABManager.InventoryQueried(new List<GooglePurchase>(owned), new List<GoogleSkuInfo>());
+			List<GoogleSkuInfo> found = new List<GoogleSkuInfo>();
+			foreach (string sku in skus)
+				if (catalogue.ContainsKey(sku))
+					found.Add(catalogue[sku]);
+			GoogleIABManager.InventoryQueried(new List<GooglePurchase>(owned), found);
 		}
 
 		public static void purchaseProduct(string sku)

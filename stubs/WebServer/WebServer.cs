@@ -4,7 +4,7 @@
 // name (whatever the folder), from the data it stores while it runs, in the reply formats the game's
 // parsers read: "" for "none / refused", an echo of the key value for success, "{k=v, …}~{…}~{…}" (ints,
 // floats, strings) for saved data, "f0,f1,…,rank|" rows for the leaderboard. Any POST is kept as a report.
-// Host side (tests and the start): Url, Reset, the public tables, Calls(name).
+// Host side (tests and the start): Url, Reset, the public tables, Calls(name), restoreHash.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,9 +36,15 @@ public static class WebServer
 	public static readonly Dictionary<string, string> generalInfo = new Dictionary<string, string>();
 	public static readonly Dictionary<string, string> keyValues = new Dictionary<string, string>();
 	public static readonly Dictionary<string, string> restoreCodes = new Dictionary<string, string>();	// DeviceRestore id -> a device's restore code
+	public static readonly Dictionary<string, string> profiles = new Dictionary<string, string>();	// DeviceRestore id -> callsign registered with that email and password (lower case)
+	public static readonly Dictionary<string, string> devices = new Dictionary<string, string>();	// callsign (lower case) -> device id of its last SaveTransactionData
 	public static readonly Dictionary<string, int> promoCodes = new Dictionary<string, int>();	// claimed once
 	public static readonly Dictionary<string, string[]> leaderboard = new Dictionary<string, string[]>();	// by player ID
 	public static readonly List<Call> calls = new List<Call>();
+
+	// The game's keyed hash that DeviceRestore's id is made with (GlobalSecurity.StringEnc: the game and
+	// its server share the keys); the host hands it over. Without it, registration links no restore.
+	public static Func<string, string> restoreHash;
 
 	static readonly object sync = new object();
 	static HttpListener listener;
@@ -75,7 +81,7 @@ public static class WebServer
 		lock (sync)
 		{
 			accounts.Clear(); saves.Clear(); callsigns.Clear(); vipDevices.Clear(); bannedDevices.Clear();
-			generalInfo.Clear(); keyValues.Clear(); restoreCodes.Clear(); promoCodes.Clear(); leaderboard.Clear(); calls.Clear();
+			generalInfo.Clear(); keyValues.Clear(); restoreCodes.Clear(); profiles.Clear(); devices.Clear(); promoCodes.Clear(); leaderboard.Clear(); calls.Clear();
 		}
 	}
 
@@ -218,6 +224,9 @@ public static class WebServer
 			case "DeviceRegister.php":
 			case "RegisterCallsign.php":
 				callsigns.Add(Lower(c["callsign"]));
+				// the registration's deviceID is a hash that matches no save's device id: the callsign links the profile to its saves
+				if (c["email"] != null && restoreHash != null)
+					profiles[restoreHash(c["email"] + c["password"])] = Lower(c["callsign"]);
 				return c["callsign"] ?? "";
 			case "ChangeCallsign.php":
 				if (string.IsNullOrEmpty(c["new_callsign"]) || (callsigns.Contains(Lower(c["new_callsign"])) && Lower(c["new_callsign"]) != Lower(c["old_callsign"])))
@@ -226,7 +235,10 @@ public static class WebServer
 				callsigns.Add(Lower(c["new_callsign"]));
 				return c["new_callsign"];
 			case "DeviceRestore.php":
-				return restoreCodes.TryGetValue(c["id"] ?? "", out v) ? v : "";	// the id is a hash that only the game computes
+				// the registered callsign's saving device: RestorePlayerAccountData1 answers its saves
+				if (profiles.TryGetValue(c["id"] ?? "", out v) && devices.TryGetValue(v, out v))
+					return v;
+				return restoreCodes.TryGetValue(c["id"] ?? "", out v) ? v : "";
 			case "Time.php":
 				return DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
 			case "PromoCodeClaim.php":
@@ -248,6 +260,7 @@ public static class WebServer
 					saves["player:" + c["playerID"]] = data;
 				if (!string.IsNullOrEmpty(c["deviceid"]))
 					saves["device:" + c["deviceid"]] = data;
+				devices[Lower(c["callsign"])] = c["deviceid"];
 				return "OK";
 			case "SaveTransactionDataShort.php":
 			case "FraudReport.php":
