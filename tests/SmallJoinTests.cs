@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Small joins (issue 23): rocket and missile sides, gamepad zoom, first map open, forgot-password
-// answer, restore by email, Google prices and restore purchases.
+// answer, Google prices and restore purchases.
 public class SmallJoinTests : IDisposable
 {
 	// Settings these tests change, put back for the tests after them.
@@ -18,7 +18,6 @@ public class SmallJoinTests : IDisposable
 		GamePadMainController.gamePadAvailable = pad;
 		CameraZoomController.currentFOV = fov;
 		GoogleIAB.catalogue.Clear();
-		WebServer.restoreHash = null;
 	}
 
 	[Fact]
@@ -96,39 +95,6 @@ public class SmallJoinTests : IDisposable
 
 		login.btnForgotPassword_OnClick();
 		Assert.StartsWith("Your password has been reset.", web.Typed("Me@Pilot.example"));
-	}
-
-	// The device saves, the player registers an email and password, and a restore by them brings the
-	// saved profile back over the local one.
-	[Fact]
-	public void RegisteredProfileRestoresByEmailAndPassword()
-	{
-		WebTests web = new WebTests();
-		web.Fresh();
-		WebServer.restoreHash = GlobalSecurity.StringEnc;
-		GameObject cloud = web.CloudManagers();
-		GlobalPilotProfile.profileCallsign = "Saver1";
-		VelnodexCloud.SetString("profileCallsign", "Saver1");
-		VelnodexCloud.SetInt("player_goldMedal_amount", 250);
-		cloud.SendMessage(VelnodexCloudAPIAccess.SaveTransactionData, "Initial Game.");
-		RegisterPanelController register = web.Under<RegisterPanelController>();
-		register.UILoadingPanel = new GameObject("Loading");
-		register.gameObject.SetActive(true);
-		register.PromptForEmail();
-		web.Typed("Me@Pilot.example");
-		Assert.StartsWith("Profile registered succesfully!", web.Typed("secret1"));
-
-		GlobalPilotProfile.SetGoldAmount(0);
-		GameObject restore = new GameObject("Restore");
-		restore.SetActive(false);
-		restore.transform.SetParent(cloud.transform);
-		RestoreProfileController controller = restore.AddComponent<RestoreProfileController>();
-		controller.UILoadingPanel = new GameObject("Loading");
-		restore.SetActive(true);
-		controller.PromptForEmail();
-		web.Typed("me@pilot.example");
-		Assert.Equal("Data restored successfully.", web.Typed("secret1"));
-		Assert.Equal(250, GlobalPilotProfile.player_goldMedal_amount);
 	}
 
 	// Google lists the store's prices; restore asks billing for owned purchases: none is "no purchase

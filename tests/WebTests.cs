@@ -20,6 +20,7 @@ public class WebTests
 		WebServer.Reset();
 		GameCenterController.playerID = null;
 		VelnodexCloudAPI.URL = WODAccountWWW.URL = WebServer.Url;
+		WebServer.restoreHash = GlobalSecurity.StringEnc;    // the keys the game and its server share
 		VelnodexCloudDataStorageManager.access_token = null;
 		new GameObject("Cloud").AddComponent<VelnodexCloudDataSaveRestoreManager>();
 		new GameObject("API").AddComponent<VelnodexCloudAPI>();
@@ -363,15 +364,26 @@ public class WebTests
 		Assert.Equal("G123", PlayerPrefs.GetString("GCPlayerID"));
 	}
 
-	// The server knows the profile by a hash of the email and the stored password; its restore code
-	// then brings the saved data back.
+	// A profile registered with an email and password and saved by its device: a restore by them finds
+	// the saves and brings them back.
 	[Fact]
 	public void ProfileRestoresByEmailAndPassword()
 	{
 		Fresh();
-		WebServer.saves["device:CODE7"] = new[] { "{player_goldMedal_amount=40}", "{profileMaxG=3}", "{profileCallsign=Back1}" };
-		WebServer.restoreCodes[GlobalSecurity.StringEnc("me@pilot.example" + GlobalSecurity.StringEnc("secret1"))] = "CODE7";
 		GameObject cloud = CloudManagers();
+		GlobalPilotProfile.profileCallsign = "Back1";
+		VelnodexCloud.SetString("profileCallsign", "Back1");
+		VelnodexCloud.SetInt("player_goldMedal_amount", 40);
+		cloud.SendMessage(VelnodexCloudAPIAccess.SaveTransactionData, "Initial Game.");
+		Until(() => WebServer.Calls("SaveTransactionData.php").Count == 1);
+		RegisterPanelController register = Under<RegisterPanelController>();
+		register.UILoadingPanel = new GameObject("Loading");
+		register.gameObject.SetActive(true);
+		register.PromptForEmail();
+		Typed("Me@Pilot.example");
+		Assert.StartsWith("Profile registered succesfully!", Typed("secret1"));
+		GlobalPilotProfile.SetGoldAmount(0);
+		VelnodexCloud.SetString("profileCallsign", "Other");
 		GameObject restore = new GameObject("Restore");
 		restore.SetActive(false);
 		restore.transform.SetParent(cloud.transform);

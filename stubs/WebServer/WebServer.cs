@@ -35,7 +35,6 @@ public static class WebServer
 	public static readonly HashSet<string> bannedDevices = new HashSet<string>();
 	public static readonly Dictionary<string, string> generalInfo = new Dictionary<string, string>();
 	public static readonly Dictionary<string, string> keyValues = new Dictionary<string, string>();
-	public static readonly Dictionary<string, string> restoreCodes = new Dictionary<string, string>();	// DeviceRestore id -> a device's restore code
 	public static readonly Dictionary<string, string> profiles = new Dictionary<string, string>();	// DeviceRestore id -> callsign registered with that email and password (lower case)
 	public static readonly Dictionary<string, string> devices = new Dictionary<string, string>();	// callsign (lower case) -> device id of its last SaveTransactionData
 	public static readonly Dictionary<string, int> promoCodes = new Dictionary<string, int>();	// claimed once
@@ -81,7 +80,7 @@ public static class WebServer
 		lock (sync)
 		{
 			accounts.Clear(); saves.Clear(); callsigns.Clear(); vipDevices.Clear(); bannedDevices.Clear();
-			generalInfo.Clear(); keyValues.Clear(); restoreCodes.Clear(); profiles.Clear(); devices.Clear(); promoCodes.Clear(); leaderboard.Clear(); calls.Clear();
+			generalInfo.Clear(); keyValues.Clear(); profiles.Clear(); devices.Clear(); promoCodes.Clear(); leaderboard.Clear(); calls.Clear();
 		}
 	}
 
@@ -236,9 +235,7 @@ public static class WebServer
 				return c["new_callsign"];
 			case "DeviceRestore.php":
 				// the registered callsign's saving device: RestorePlayerAccountData1 answers its saves
-				if (profiles.TryGetValue(c["id"] ?? "", out v) && devices.TryGetValue(v, out v))
-					return v;
-				return restoreCodes.TryGetValue(c["id"] ?? "", out v) ? v : "";
+				return profiles.TryGetValue(c["id"] ?? "", out v) && devices.TryGetValue(v, out v) ? v : "";
 			case "Time.php":
 				return DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
 			case "PromoCodeClaim.php":
