@@ -159,6 +159,19 @@ public class AMAZON_IAP_Controller : MonoBehaviour
     {
         AMN_Singleton<SA_AmazonBillingManager>.Instance.GetProductUpdates();
     }
+
+    // Amazon's purchase updates list the receipts; none means nothing to restore.
+    void RestorePurchase()
+    {
+        AMN_Singleton<SA_AmazonBillingManager>.Instance.OnGetPurchaseProductsUpdatesReceived += OnRestoreUpdatesReceived;
+        GetProductUpdates();
+    }
+
+    void OnRestoreUpdatesReceived(AMN_GetPurchaseProductsUpdateResponse result)
+    {
+        AMN_Singleton<SA_AmazonBillingManager>.Instance.OnGetPurchaseProductsUpdatesReceived -= OnRestoreUpdatesReceived;
+        if (AMN_Singleton<SA_AmazonBillingManager>.Instance.listReceipts.Count == 0) iapManager.NoPurchaseFound();
+    }
     private void AddEntitlement(string SKU)
     {
         if (!entitlements.Contains(SKU))

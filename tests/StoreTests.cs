@@ -143,11 +143,17 @@ public class StoreTests
 		GlobalAds.disableAds = false;
 	}
 
-	[Fact]
-	public void RestorePurchasesAnswersThePlayer()
+	[Theory]
+	[InlineData(GlobalDist.PlatformDistribution.GOO)]
+	[InlineData(GlobalDist.PlatformDistribution.AMA)]
+	public void RestorePurchasesAnswersThePlayer(GlobalDist.PlatformDistribution platform)
 	{
 		MessageBoxCaller box = NewScene();
-		IAP_Manager iap = NewStore(box, GlobalDist.PlatformDistribution.GOO);
+		IAP_Manager iap = NewStore(box, platform);
+		// the purchase updates that Amazon answers at start-up are only logged
+		if (platform == GlobalDist.PlatformDistribution.AMA)
+			SA_AmazonBillingManager.Instance.GetProductUpdates();
+		Assert.False(box.panel.activeSelf);
 
 		iap.btnRestore_Purchase_clicked();
 		Assert.True(box.btnYes.gameObject.activeSelf);
