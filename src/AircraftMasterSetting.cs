@@ -4,6 +4,8 @@ public class AircraftMasterSetting : MonoBehaviour {
 	public bool isAI_Aircraft = true;
 
 	void Awake(){
-		BroadcastMessage ("SetAIAircraft", SendMessageOptions.DontRequireReceiver);
+		if (isAI_Aircraft) {
+			BroadcastMessage ("SetAIAircraft", SendMessageOptions.DontRequireReceiver);
+		}
 	}
 }
