@@ -33,7 +33,7 @@ public class AudioSourceControlBySpeed : MonoBehaviour {
 		prevSpeed = speed;
 		// Speed plus ten times acceleration, e.g. speed 20 rising 0.5 in 0.02 s gives 250 + 20 =
 		// 270.
-		deltaEnergy = deltaSpeed/Time.deltaTime*10+speed;
+		deltaEnergy = Time.deltaTime > 0 ? deltaSpeed/Time.deltaTime*10+speed : speed;
 		// Full volume at 100 m/s and above.
 		vol = Mathf.Min(speed/maxVolumeSpeedFactor ,1)   ;
 		// Target is clamped to 0.9–1.5 (270 gives 2.15, so 1.5), then eased toward at a rate set
