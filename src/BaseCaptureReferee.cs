@@ -53,6 +53,10 @@ public class BaseCaptureReferee : MonoBehaviour
 		if (this.new_bases.Length == 0)
 		{
 			this.new_bases = UnityEngine.Object.FindObjectsOfType<BaseManagement>();
+			if (this.new_bases.Length == 0)
+			{
+				return;
+			}
 			BaseManagement[] array = this.new_bases;
 			foreach (BaseManagement baseManagement in array)
 			{
