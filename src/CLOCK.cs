@@ -17,7 +17,10 @@ public class CLOCK : MonoBehaviour
 
 	private void Start()
 	{
-		this.org_min = this.tMinNeedle.localEulerAngles;
+		if (this.tMinNeedle)
+		{
+			this.org_min = this.tMinNeedle.localEulerAngles;
+		}
 		this.org_hour = this.tHourNeedle.localEulerAngles;
 	}
 
