@@ -59,7 +59,7 @@ public class CameraMountAccelPan : MonoBehaviour {
         x = Mathf.Min(Mathf.Max(x, -maxX), maxX);
         y = Mathf.Min(Mathf.Max(y, -maxY), maxY);
 
-        t.localEulerAngles = new Vector3(x, y, 0);
+        t.localEulerAngles = v3Org + new Vector3(x, y, 0);
 
     }
 
