@@ -75,7 +75,9 @@ public class CrashReporter : MonoBehaviour
 	public void OnEnable()
 	{
 		//Make sure we actually want to register errors from the editor
-		if(SendErrorsFromEditor == false){return;}
+		if(SendErrorsFromEditor == false && Application.isEditor){return;}
+		//Only the surviving instance owns the global log callback
+		if(instance != this){return;}
 		//Only register the log if report prompt has not been shown, or if we enabled it the prompt
 		if(HasPromptedUserToEnableCrashReporting == false || CrashReportingEnabled == true)
 		{
@@ -87,6 +89,7 @@ public class CrashReporter : MonoBehaviour
 
 	private void OnDisable()
 	{
+		if(instance != this){return;}
 		Application.RegisterLogCallback(null);
 	}
 
