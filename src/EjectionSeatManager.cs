@@ -43,9 +43,9 @@ public class EjectionSeatManager : MonoBehaviour {
 
 	void DisableAircraftControl()
 	{
-		// Acts only once isEjected is set; throttle goes to zero 3 s later only if throttle input
+		// Acts only until isEjected is set; throttle goes to zero 3 s later only if throttle input
 		// was enabled.
-		if (isEjected && aircraftControl != null)
+		if (!isEjected && aircraftControl != null)
 		{
 			if (aircraftControl.enableThrottleInput)
 			{
