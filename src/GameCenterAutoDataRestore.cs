@@ -34,9 +34,7 @@ public class GameCenterAutoDataRestore : MonoBehaviour
 				BroadcastMessage ("RestoreFailed");
 			} else {
 				try {
-					// The store is cleared before parsing, so an exception partway leaves only the
-					// entries written so far.
-					VelnodexCloud.DeleteAll ();
+					// The store is cleared only after every entry has been parsed once.
 					// Expected shape is ints, floats, then strings, separated by '~', each as
 					// {key=value,...}. For example: {a=1}~{b=0.5}~{c=x}.
 					string[] data_strings = www.text.Split ('~');
@@ -44,6 +42,10 @@ public class GameCenterAutoDataRestore : MonoBehaviour
 					string[] intData = data_strings[0].Trim(chartrim).Split (',');
 					string[] floatData = data_strings[1].Trim(chartrim).Split (',');
 					string[] stringData = data_strings[2].Trim(chartrim).Split (',');
+					foreach (string s in intData) int.Parse (s.Split ('=') [1].Trim ());
+					foreach (string s in floatData) float.Parse (s.Split ('=') [1].Trim (), System.Globalization.CultureInfo.InvariantCulture);
+					foreach (string s in stringData) s.Split ('=') [1].Trim ();
+					VelnodexCloud.DeleteAll ();
 					
 					for (int i=0;i<intData.Length;i++) {
 						// An entry without '=' or with a bad number throws. The catch below then
@@ -54,7 +56,7 @@ public class GameCenterAutoDataRestore : MonoBehaviour
 					
 					for (int i=0;i<floatData.Length;i++) {
 						string[] entry = floatData [i].Split ('=');
-						VelnodexCloud.SetFloat (entry [0].Trim (), float.Parse (entry [1].Trim ()));
+						VelnodexCloud.SetFloat (entry [0].Trim (), float.Parse (entry [1].Trim (), System.Globalization.CultureInfo.InvariantCulture));
 					}
 					
 					for (int i=0;i<stringData.Length;i++) {
