@@ -118,7 +118,7 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
             // Reached only when no listed room was joined.
             CreateNewRoom();
         } else {
-            createdOwnRoom = true;
+            createdOwnRoom = false;
             uiRoomSelectPanel.SetActive(true);
             uiRoomSelectPanel.BroadcastMessage("RefreshRoomList");
             uiLoadingPanel.SetActive(false);
@@ -217,6 +217,10 @@ public class GameManagerNETSurvival : Photon.MonoBehaviour {
     }
 
     void OnPhotonPlayerConnected(PhotonPlayer newPlayer) {
+    }
+
+    void OnCreatedRoom() {
+        createdOwnRoom = true;
     }
 
     /// <summary>
