@@ -127,6 +127,7 @@ public class GasTankDamageController : MonoBehaviour {
         if (IsInvoking("Timer")) {
             CancelInvoke("Timer");
         }
+        fireEffect = false;
 
         for (int i = 0; i < transform.childCount; i++) {
             Destroy(transform.GetChild(i).gameObject);
