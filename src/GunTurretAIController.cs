@@ -165,6 +165,10 @@ public class GunTurretAIController : MonoBehaviour {
 		
 		targetYawAngle = yAngle;
 		
+		if(targetPitchAngle < minPitchAngle || targetPitchAngle > maxPitchAngle || targetYawAngle < minYawAngle || targetYawAngle > maxYawAngle){
+			myTarget = null;
+		}
+		
 	}
 	float timeToTarget;
 	
