@@ -52,6 +52,8 @@ public class MultipleGunShootManager: MonoBehaviour
 		// shots.
 		if (rateCounter < fireRateCounter) {
 			rateCounter = rateCounter + Time.deltaTime;
+		} else {
+			StopSoundEffect ();
 		}
 		SlowUpdate2 ();
 	}
@@ -103,7 +105,6 @@ public class MultipleGunShootManager: MonoBehaviour
 	{
 		TriggerCannon ();
 		ReplyWithDesc ();
-		StopSoundEffect ();
 	}
 	
 	void TriggerCannon ()
@@ -113,6 +114,7 @@ public class MultipleGunShootManager: MonoBehaviour
 			if (count > 0) {
 				PlaySoundEffect ();
 			} else {
+				StopSoundEffect ();
 				return;
 			}
 		
@@ -140,7 +142,6 @@ public class MultipleGunShootManager: MonoBehaviour
 		if (count < 0) {
 			count = 0;
 		}
-		StopSoundEffect ();
 	}
 	
 	void ReplyWithDesc ()
