@@ -122,7 +122,7 @@ public class PlayerLoginPanelController : MonoBehaviour
 		} else {	
 			if (www.text != null && www.text != string.Empty) {
 				PlayerPrefs.SetString("SignInEmail", inputEmail.text);
-				PlayerPrefs.SetString("SignInPassword", inputPassword.text);
+				PlayerPrefs.DeleteKey("SignInPassword");
 				VelnodexCloudDataStorageManager.access_token = www.text;
 				BroadcastMessage("LoadData");
 				yield break;
