@@ -29,6 +29,7 @@ public class ShowAds : MonoBehaviour
         if (GlobalAds.displayFullScreenAd && fullscreenOnly)
         {
             GlobalAds.displayFullScreenAd = false;
+            ShowFullscreenAds();
         }
         
         if (fullscreenOnly)
@@ -50,6 +51,9 @@ public class ShowAds : MonoBehaviour
 		int index = 0;
 		if(PlayerPrefs.HasKey(preferenceName)) {
 			index = PlayerPrefs.GetInt(preferenceName);
+			if(index >= AdsNetworks_RewardVideo.Length) {
+				index = 0;
+			}
 		}
 		AdsNetworks_RewardVideo[index].BroadcastMessage("ShowRewardedVideo", GoldRewardAmount);
 
@@ -66,6 +70,9 @@ public class ShowAds : MonoBehaviour
 		int index = 0;
 		if(PlayerPrefs.HasKey(preferenceName)) {
 			index = PlayerPrefs.GetInt(preferenceName);
+			if(index >= AdsNetworks_Fullscreen.Length) {
+				index = 0;
+			}
 		}
 		AdsNetworks_Fullscreen[index].BroadcastMessage("ShowFullscreenAds", XPRewardAmount);
 		
