@@ -41,7 +41,7 @@ public class SimAircraft_AI : MonoBehaviour
         myPitchAngle = aircraft.pitchAngle;
         myBankAngle = aircraft.bankAngle;
 
-        float altErrFactor = Mathf.Min((minAGL - myAGL) * 0.01f, 1f); //meter
+        float altErrFactor = Mathf.Clamp((minAGL - myAGL) * 0.01f, -1f, 1f); //meter
         pitchControl = (maxPitchAngle * altErrFactor - myPitchAngle) / maxPitchAngle;
 
         rollControl = 0;
