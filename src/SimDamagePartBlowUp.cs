@@ -49,10 +49,10 @@ public class SimDamagePartBlowUp : MonoBehaviour
 
             GameObject go = (GameObject)Instantiate(ruin_prefab, transform.position, transform.rotation);
 
-            if (go.GetComponent<Rigidbody>())
+            if (go.GetComponent<Rigidbody>() && GetComponent<Rigidbody>())
             {
                 // The ruin inherits the part's motion. Continuous detection keeps it from passing
-                // through terrain at that speed. The part itself must have a Rigidbody.
+                // through terrain at that speed. Only done when the part itself has a Rigidbody.
                 go.GetComponent<Rigidbody>().collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
                 go.GetComponent<Rigidbody>().velocity = GetComponent<Rigidbody>().velocity;
                 go.GetComponent<Rigidbody>().angularVelocity = GetComponent<Rigidbody>().angularVelocity;
