@@ -22,7 +22,7 @@ public class TouchObjectEditor : MonoBehaviour {
 			t = transform;
 			// Position is in units of the orthographic half-height. (0,0) is the view centre and
 			// (1,1) the top-right corner. Nothing happens without guiCam.
-			t.localPosition = transformer(position.x, position.y, t.position.z);
+			t.localPosition = transformer(position.x, position.y, t.localPosition.z);
 			
 		}
 		
