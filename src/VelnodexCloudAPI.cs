@@ -15,7 +15,7 @@ public class VelnodexCloudAPI : MonoBehaviour
 
 	public UnityEngine.WWW DeviceRegister(string callsign, string email, string password)
 	{
-		WWW www = new WWW(Uri.EscapeUriString(URL + "DeviceRegister.php?deviceID=" + GlobalSecurity.StringEnc(SystemInfo.deviceUniqueIdentifier) + "&callsign="+callsign +"&email="+email + "&password="+password));
+		WWW www = new WWW(Uri.EscapeUriString(URL + "DeviceRegister.php?deviceID=" + GlobalSecurity.StringEnc(SystemInfo.deviceUniqueIdentifier)) + "&callsign=" + Uri.EscapeDataString(callsign) + "&email=" + Uri.EscapeDataString(email) + "&password=" + Uri.EscapeDataString(password));
         return www;    
 	}
 	
@@ -93,7 +93,7 @@ public class VelnodexCloudAPI : MonoBehaviour
 
         }
 
-        WWW www = new WWW(Uri.EscapeUriString(URL + "SaveTransactionData.php?playerID=" + GameCenterController.LoadPlayerID() + "&callsign=" + callsign+"&info="+info + "&gold=" + GlobalPilotProfile.player_goldMedal_amount.ToString() + "&xp=" + GlobalPilotProfile.player_silverMedal_amount.ToString() + "&limit=" + GlobalPilotProfile.player_gold_conversion_limit.ToString() + "&version=" + Global.gameVersion + "&device="+SystemInfo.deviceModel + "&deviceid="+GlobalSecurity.DeviceID() + "&data_string="+VelnodexCloudDataSaveRestoreManager.dataTable_String.ToStringFull() + "&data_float=" + VelnodexCloudDataSaveRestoreManager.dataTable_Float.ToStringFull() + "&data_int=" + VelnodexCloudDataSaveRestoreManager.dataTable_Int.ToStringFull()));
+        WWW www = new WWW(Uri.EscapeUriString(URL + "SaveTransactionData.php?playerID=" + GameCenterController.LoadPlayerID() + "&callsign=" + callsign) + "&info=" + Uri.EscapeDataString(info) + Uri.EscapeUriString("&gold=" + GlobalPilotProfile.player_goldMedal_amount.ToString() + "&xp=" + GlobalPilotProfile.player_silverMedal_amount.ToString() + "&limit=" + GlobalPilotProfile.player_gold_conversion_limit.ToString() + "&version=" + Global.gameVersion + "&device="+SystemInfo.deviceModel + "&deviceid="+GlobalSecurity.DeviceID()) + "&data_string=" + Uri.EscapeDataString(VelnodexCloudDataSaveRestoreManager.dataTable_String.ToStringFull()) + "&data_float=" + Uri.EscapeDataString(VelnodexCloudDataSaveRestoreManager.dataTable_Float.ToStringFull()) + "&data_int=" + Uri.EscapeDataString(VelnodexCloudDataSaveRestoreManager.dataTable_Int.ToStringFull()));
         return www;    
 	}
     
