@@ -39,9 +39,9 @@ public class GameCenterAutoDataRestore : MonoBehaviour
 					// {key=value,...}. For example: {a=1}~{b=0.5}~{c=x}.
 					string[] data_strings = www.text.Split ('~');
 					char[] chartrim = {'{','}'};
-					string[] intData = data_strings[0].Trim(chartrim).Split (',');
-					string[] floatData = data_strings[1].Trim(chartrim).Split (',');
-					string[] stringData = data_strings[2].Trim(chartrim).Split (',');
+					string[] intData = data_strings[0].Trim(chartrim).Split (new char[] {','}, System.StringSplitOptions.RemoveEmptyEntries);
+					string[] floatData = data_strings[1].Trim(chartrim).Split (new char[] {','}, System.StringSplitOptions.RemoveEmptyEntries);
+					string[] stringData = data_strings[2].Trim(chartrim).Split (new char[] {','}, System.StringSplitOptions.RemoveEmptyEntries);
 					foreach (string s in intData) int.Parse (s.Split ('=') [1].Trim ());
 					foreach (string s in floatData) float.Parse (s.Split ('=') [1].Trim (), System.Globalization.CultureInfo.InvariantCulture);
 					foreach (string s in stringData) s.Split ('=') [1].Trim ();

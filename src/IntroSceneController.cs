@@ -86,9 +86,9 @@ public class IntroSceneController : MonoBehaviour {
 				{
 					string[] dataStrText = www.text.Split('~');
 					char[] delim = { '{', '}' };	
-					string[] itemsInt = dataStrText[0].Trim(delim).Split(',');
-					string[] itemsF = dataStrText[1].Trim(delim).Split(',');
-					string[] itemsStr = dataStrText[2].Trim(delim).Split(',');
+					string[] itemsInt = dataStrText[0].Trim(delim).Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+					string[] itemsF = dataStrText[1].Trim(delim).Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+					string[] itemsStr = dataStrText[2].Trim(delim).Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 
 					for(int i = 0; i < itemsInt.Length; i++)
 					{

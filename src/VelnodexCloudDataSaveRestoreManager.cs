@@ -74,36 +74,42 @@ public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour
                 {
                     // get game data success
 
-                    VelnodexCloud.DeleteAll();
-                    didRestoreFromVelnodexCloud = true;
-
                     string[] data = www.text.Split('~');
 
                     char[] trim_key = { '{', '}' };
-                    string[] restoreInt = data[0].Trim(trim_key).Split(',');
-                    string[] restoreFloat = data[1].Trim(trim_key).Split(',');
-                    string[] restoreString = data[2].Trim(trim_key).Split(',');
+                    string[] restoreInt = data[0].Trim(trim_key).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] restoreFloat = data[1].Trim(trim_key).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] restoreString = data[2].Trim(trim_key).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    Hashtable restoredInt = new Hashtable();
+                    Hashtable restoredFloat = new Hashtable();
+                    Hashtable restoredString = new Hashtable();
 
 
                     for (int r = 0; r < restoreInt.Length; r++)
                     {
                         string[] kv = restoreInt[r].Split('=');
-                        VelnodexCloud.SetInt(kv[0].Trim(), int.Parse(kv[1].Trim()));
+                        restoredInt[kv[0].Trim()] = int.Parse(kv[1].Trim());
                     }
 
                     for (int r = 0; r < restoreFloat.Length; r++)
                     {
                         string[] kv = restoreFloat[r].Split('=');
-                        VelnodexCloud.SetFloat(kv[0].Trim(), float.Parse(kv[1].Trim()));
+                        restoredFloat[kv[0].Trim()] = float.Parse(kv[1].Trim());
                     }
 
 
                     for (int r = 0; r < restoreString.Length; r++)
                     {
                         string[] kv = restoreString[r].Split('=');
-                        VelnodexCloud.SetString(kv[0].Trim(), kv[1].Trim());
+                        restoredString[kv[0].Trim()] = kv[1].Trim();
                     }
 
+
+                    VelnodexCloud.DeleteAll();
+                    didRestoreFromVelnodexCloud = true;
+                    foreach (DictionaryEntry e in restoredInt) VelnodexCloud.SetInt((string)e.Key, (int)e.Value);
+                    foreach (DictionaryEntry e in restoredFloat) VelnodexCloud.SetFloat((string)e.Key, (float)e.Value);
+                    foreach (DictionaryEntry e in restoredString) VelnodexCloud.SetString((string)e.Key, (string)e.Value);
 
                     GlobalAds._LoadSettings();
                     GlobalGamePlay._LoadSettings();
