@@ -186,11 +186,18 @@ public class VelnodexCloudDataStorageManager : MonoBehaviour
                 {
                     string[] data = www.text.Split('~');
 
+                    if (data.Length < 3)
+                    {
+                        SendMessageUpwards(MessageBoxCaller.MessageBox_Text, "Failed to load game data!\n" + www.text);
+                        SendMessageUpwards(MessageBoxCaller.MessageBoxOKNoReturn);
+                        yield break;
+                    }
+
                     char[] trim_key = { '{', '}' };
 
                     if (data[0].Length > 0)
                     {
-                        string[] restoreInt = data[0].Trim(trim_key).Split(',');
+                        string[] restoreInt = data[0].Trim(trim_key).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                         for (int r = 0; r < restoreInt.Length; r++)
                         {
                             string[] kv = restoreInt[r].Split('=');
@@ -199,7 +206,7 @@ public class VelnodexCloudDataStorageManager : MonoBehaviour
                     }
                     if (data[1].Length > 0)
                     {
-                        string[] restoreFloat = data[1].Trim(trim_key).Split(',');
+                        string[] restoreFloat = data[1].Trim(trim_key).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                         for (int r = 0; r < restoreFloat.Length; r++)
                         {
                             string[] kv = restoreFloat[r].Split('=');
@@ -208,7 +215,7 @@ public class VelnodexCloudDataStorageManager : MonoBehaviour
                     }
                     if (data[2].Length > 0)
                     {
-                        string[] restoreString = data[2].Trim(trim_key).Split(',');
+                        string[] restoreString = data[2].Trim(trim_key).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                         for (int r = 0; r < restoreString.Length; r++)
                         {
                             string[] kv = restoreString[r].Split('=');
