@@ -21,8 +21,8 @@ public class WaterPhysics : MonoBehaviour {
     void Start () {
     }
     
-    // Update is called once per frame
-    void Update () {
+    // FixedUpdate is called once per physics step
+    void FixedUpdate () {
         if(tCG)
         {
             GetComponent<Rigidbody> ().centerOfMass = tCG.localPosition;
