@@ -97,7 +97,7 @@ public class IntroSceneController : MonoBehaviour {
 					for(int i = 0; i < itemsF.Length; i++)
 					{
 						string[] valuePair = itemsF[i].Split('=');
-						VelnodexCloud.SetFloat(valuePair[0].Trim(), float.Parse(valuePair[1].Trim()));
+						VelnodexCloud.SetFloat(valuePair[0].Trim(), float.Parse(valuePair[1].Trim(), System.Globalization.CultureInfo.InvariantCulture));
 					}
 					for(int i = 0; i < itemsStr.Length; i++)
 					{

@@ -94,7 +94,7 @@ public class VelnodexCloudDataSaveRestoreManager : MonoBehaviour
                     for (int r = 0; r < restoreFloat.Length; r++)
                     {
                         string[] kv = restoreFloat[r].Split('=');
-                        restoredFloat[kv[0].Trim()] = float.Parse(kv[1].Trim());
+                        restoredFloat[kv[0].Trim()] = float.Parse(kv[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
 

@@ -210,7 +210,7 @@ public class VelnodexCloudDataStorageManager : MonoBehaviour
                         for (int r = 0; r < restoreFloat.Length; r++)
                         {
                             string[] kv = restoreFloat[r].Split('=');
-                            VelnodexCloud.SetFloat(kv[0].Trim(), float.Parse(kv[1].Trim()));
+                            VelnodexCloud.SetFloat(kv[0].Trim(), float.Parse(kv[1].Trim(), System.Globalization.CultureInfo.InvariantCulture));
                         }
                     }
                     if (data[2].Length > 0)
