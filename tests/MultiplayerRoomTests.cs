@@ -163,6 +163,7 @@ public class MultiplayerRoomTests : IDisposable
 		PhotonNetwork.gameVersion = "v";
 		Room priv = ServerRoom("12.5~Alice~(Private)~4321", 5, 1, 4);
 		ServerRoom("13~Bob~~", 1).open = false;
+		Global.TerrainPrefabName = "Terrain_Midway";
 		RoomSelectPanelController p = Lobby();
 		Flight(Mode.Hard, p.gameObject);
 		Connect();
@@ -186,6 +187,7 @@ public class MultiplayerRoomTests : IDisposable
 		Host.Step();
 		Assert.Same(priv, PhotonNetwork.room);
 		Assert.False(p.gameObject.activeSelf);
+		Assert.Null(priv.customProperties["Terrain"]); // a joiner keeps the creator's terrain
 	}
 
 	[Fact]
@@ -394,6 +396,36 @@ public class MultiplayerRoomTests : IDisposable
 		Assert.Equal("0%", r.redKillCount.text);
 		Assert.Equal(1, GlobalGameSession.my_victories);
 		Assert.False(PhotonNetwork.room.open);
+	}
+
+	// On a client the master's copies of the bases arrive later; each is put where its scene base stood.
+	[Fact]
+	public void ClientPlacesTheMastersBasesWhenTheyArrive()
+	{
+		Host.Reset();
+		PhotonNetwork.gameVersion = "v";
+		Room room = ServerRoom("1_2_land_fighter", 1);
+		Connect();
+		PhotonNetwork.JoinRoom(room.name);
+		Host.Step();
+		Assert.False(PhotonNetwork.isMasterClient);
+		RefereeManager r = Referee();
+		BaseCaptureReferee bases = r.gameObject.AddComponent<BaseCaptureReferee>();
+		GameObject spot = Go("Base_1", r.transform);
+		spot.transform.localPosition = new Vector3(10f, 0f, 20f);
+		bases.all_bases = new[] { Base(spot) };
+		bases.new_bases = new BaseManagement[0];
+		r.gameObject.SetActive(true);
+		Host.Run(3.5f);
+
+		GameObject copy = Go("Base_1(Clone)");
+		copy.SetActive(false);
+		Base(copy);
+		copy.SetActive(true);
+		Host.Run(3f);
+		Assert.Same(r.transform, copy.transform.parent);
+		Assert.Equal(new Vector3(10f, 0f, 20f), copy.transform.localPosition);
+		Assert.Equal("0%", r.blueKillCount.text);
 	}
 
 	// The flight environment with its mission view, as the network mission scripts find it by tag.

@@ -91,6 +91,27 @@ public class SensorTests
 		Assert.Equal(Vector3.Distance(ship.transform.position, turret.myTarget.position), turret.myTargetDistance, 1);
 	}
 
+	// A target beyond the turret's yaw limits is let go, so one that it can reach is taken up.
+	[Fact]
+	public void TurretLetsGoOfATargetBeyondItsLimits()
+	{
+		Host.Reset();
+		GameObject ship = new GameObject("Ship");
+		ship.SetActive(false);
+		GunGroupManager guns = Child(ship, "Guns").AddComponent<GunGroupManager>();
+		guns.simRadar = Radar(ship, 13);
+		guns.gunGroup360 = Child(guns.gameObject, "Guns360");
+		GunTurretAIController turret = Child(guns.gunGroup360, "Turret").AddComponent<GunTurretAIController>();
+		turret.platformYaw = Child(turret.gameObject, "Yaw").transform;
+		turret.platformPitch = Child(turret.platformYaw.gameObject, "Pitch").transform;
+		Target("Astern", new Vector3(0f, 100f, -1000f), 13);
+		ship.SetActive(true);
+		Host.Run(3f);
+		Transform ahead = Target("Ahead", new Vector3(0f, 100f, 1000f), 13);
+		Host.Run(20f);
+		Assert.Same(ahead, turret.myTarget);
+	}
+
 	[Fact]
 	public void FireRadarLocksNearestTargetAheadWithinDisplayRangeAndWarnsIt()
 	{

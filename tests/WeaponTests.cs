@@ -92,6 +92,8 @@ public class WeaponTests
 		guns.fullLoad = 20;
 		guns.fireRatePerMinute = 600;
 		guns.weaponDesc = "MG";
+		guns.continous_sound = true;
+		AudioSource sound = group.AddComponent<AudioSource>();
 		WeaponsManager manager = wm.AddComponent<WeaponsManager>();
 		manager.Weapons = new[] { group };
 		manager.Gunsights = new GameObject[0];
@@ -101,6 +103,7 @@ public class WeaponTests
 
 		wm.SendMessage("TouchHold", "tapFire");
 		Host.Run(0.5f);
+		Assert.False(sound.mute);   // the looping gun sound is heard while firing
 		wm.SendMessage("TouchRelease", "tapFire");
 		int left = guns.count;
 		Assert.InRange(left, 14, 16); // about 5 rounds in 0.5 s at 600 a minute
@@ -113,6 +116,7 @@ public class WeaponTests
 
 		Host.Run(1f);
 		Assert.Equal(left, guns.count);   // released: no more shots
+		Assert.True(sound.mute);
 		Assert.Equal(100f - 10f * (20 - left), ahead.health);
 		Assert.Equal(100f, beside.health);
 	}
@@ -308,10 +312,14 @@ public class WeaponTests
 		pilot.goSeat = Obj("Seat", seatPrefab.transform);
 		pilot.go_2_ChuteOpen = Obj("Chute", seatPrefab.transform);
 		esm.prefab_ejection_seat = seatPrefab;
+		SimAircraftControl control = Obj("Control").AddComponent<SimAircraftControl>();
+		control.inputThrottle = 0.8f;
+		esm.aircraftControl = control;
 		plane.SetActive(true);
 		sea.SetActive(true);
 
 		mount.SendMessage("EjectNow");
+		Assert.False(control.enablePilotInput || control.enableThrottleInput);   // cut when the eject is pressed
 		Host.Run(1.1f);
 		EjectionPilotController flying = mount.GetComponentInChildren<EjectionPilotController>();
 		Assert.Equal(new Vector3(0, 0, 150), flying.velocity);
@@ -326,6 +334,7 @@ public class WeaponTests
 		Host.Run(3.1f);
 		Assert.True(flying.go_2_ChuteOpen.activeSelf);
 		Assert.Equal(1f, body.drag);
+		Assert.Equal(0f, control.inputThrottle);
 	}
 
 	[Fact]

@@ -119,6 +119,7 @@ public class WebTests
 		Assert.Equal(GlobalSecurity.Sha256("secret1"), account.password);
 		Assert.Equal(account.token, VelnodexCloudDataStorageManager.access_token);
 		Assert.Equal("New@Pilot.example", PlayerPrefs.GetString("SignInEmail"));
+		Assert.False(PlayerPrefs.HasKey("SignInPassword"));   // the password is not kept on the device
 		Assert.Equal(1f, VelnodexCloud.GetFloat("AccountLinked"));
 	}
 
@@ -331,6 +332,7 @@ public class WebTests
 		VelnodexCloud.SetInt("player_goldMedal_amount", 250);
 		VelnodexCloud.SetFloat("profileMaxG", 5.5f);
 		VelnodexCloud.SetString("profileCallsign", "Saver1");
+		VelnodexCloud.SetString("squadron", "Hawks & Co");
 		cloud.SendMessage(VelnodexCloudAPIAccess.SaveTransactionData, "test save");
 		Until(() => WebServer.Calls("SaveTransactionData.php").Count == 1);
 
@@ -343,6 +345,7 @@ public class WebTests
 		Assert.Equal(250, GlobalPilotProfile.player_goldMedal_amount);
 		Assert.Equal(5.5f, VelnodexCloud.GetFloat("profileMaxG"));
 		Assert.Equal("Saver1", VelnodexCloud.GetString("profileCallsign"));
+		Assert.Equal("Hawks & Co", VelnodexCloud.GetString("squadron"));
 		Until(() => WebServer.Calls("SaveTransactionData.php").Count == 1);
 		Assert.Equal("Save after restore", WebServer.Calls("SaveTransactionData.php")[0]["info"]);
 	}
@@ -362,6 +365,33 @@ public class WebTests
 		Assert.Equal(70, GlobalPilotProfile.player_goldMedal_amount);
 		Assert.Equal("Found1", GlobalPilotProfile.profileCallsign);
 		Assert.Equal("G123", PlayerPrefs.GetString("GCPlayerID"));
+	}
+
+	// A reply that does not parse leaves the device's data as it was, on either restore path; an
+	// empty section is no fault.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void RestoreThatDoesNotParseKeepsTheData(bool byPlayerId)
+	{
+		Fresh();
+		string key = "device:" + GlobalSecurity.DeviceID();
+		if (byPlayerId)
+		{
+			GameCenterController.SavePlayerID("G123");
+			key = "player:G123";
+		}
+		VelnodexCloud.SetInt("player_goldMedal_amount", 40);
+		WebServer.saves[key] = new[] { "{player_goldMedal_amount=70}", "{profileMaxG=fast}", "{profileCallsign=Found1}" };
+		VelnodexCloudDataSaveRestoreManager restore = CloudManagers().GetComponent<VelnodexCloudDataSaveRestoreManager>();
+		restore.btnAutoRestore_click();
+		Assert.StartsWith("Auto Data Restore Failed!", Message());
+		Assert.Equal(40, VelnodexCloud.GetInt("player_goldMedal_amount"));
+
+		WebServer.saves[key] = new[] { "{player_goldMedal_amount=70}", "{}", "{}" };
+		restore.btnAutoRestore_click();
+		Assert.Equal("Data restored successfully.", Message());
+		Assert.Equal(70, GlobalPilotProfile.player_goldMedal_amount);
 	}
 
 	// A profile registered with an email and password and saved by its device: a restore by them finds
@@ -576,6 +606,8 @@ public class WebTests
 		reporter = Under<CrashReporter>();
 		reporter.ReportURL = WebServer.Url + "CrashReporter/crashreport.php";
 		reporter.gameObject.SetActive(true);
+		Under<CrashReporter>().gameObject.SetActive(true);   // a scene's second copy removes itself
+		Host.Step();
 		for (int i = 1; i <= 3; i++)
 			Debug.LogException(new Exception("boom" + i));
 		Until(() => WebServer.Calls("crashreport.php").Count == 2);
