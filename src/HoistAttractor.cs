@@ -31,10 +31,10 @@ public class HoistAttractor : MonoBehaviour {
 		tHook = null;	
 	}
 	
-	void Update () {
+	void FixedUpdate () {
 		if (tHook && tTarget) {
 			tLooker.LookAt(tTarget.position);
-			// Pushes the hook toward the target once per rendered frame.
+			// Pushes the hook toward the target once per physics step.
 			tHook.GetComponent < Rigidbody >().AddForce(tLooker.forward * force);
 		}
 	}
