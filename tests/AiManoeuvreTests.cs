@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static SensorTests;
 
-// The AI pilot's manoeuvres (issue 10): take-off, waypoints, dive, level, roll, loop, barrel roll.
+// The AI pilot's manoeuvres: take-off, waypoints, dive, level, roll, loop, barrel roll.
 // The aircraft have no airfoils: the tests move the bodies and read what the actions set on the
 // autopilot and controls, and what they report upward.
 public class AiManoeuvreTests

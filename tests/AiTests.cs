@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static SensorTests;
 
-// AI pilots, formations, bombers, AI gunners and ships (issue 10). The aircraft here have no
+// AI pilots, formations, bombers, AI gunners and ships. The aircraft here have no
 // airfoils: the tests move the bodies and read what the AI sets on the autopilot and controls.
 public class AiTests
 {

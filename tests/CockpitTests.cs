@@ -5,7 +5,7 @@ using Xunit;
 using ATCC = AdvancedTouchControlController;
 using Mode = BasicTouchControlManager.ControlMode;
 
-// Controls, cockpit instruments and HUD (issue 8): touch and tilt, gamepad, gauges, HUD texts.
+// Controls, cockpit instruments and HUD: touch and tilt, gamepad, gauges, HUD texts.
 public class CockpitTests : System.IDisposable
 {
 	// Leaves the statics these tests change as the game starts them.

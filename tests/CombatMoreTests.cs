@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issues 9, 10, 11: the small weapon, damage, wreck, lobby and room scripts that had no test yet.
+// The small weapon, damage, wreck, lobby and room scripts that had no test yet.
 public class CombatMoreTests
 {
 	// What an object hears from the game.

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SensorTests;
 
-// The offline mission, AI and carrier joins (issue 21): the selected mission loads after the
+// The offline mission, AI and carrier joins: the selected mission loads after the
 // terrain, the gunnery training times out, an offline AI takes off, the bomber releases on its run,
 // and the engine's full power launches the catapult.
 public class MissionJoinTests

@@ -6,7 +6,7 @@ using Xunit;
 using Mode = GlobalGamePlayInterface.GameDiffMode;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
-// Issue 11: lobby, spawning, referee, base capture, network missions and the remaining sync pieces,
+// Lobby, spawning, referee, base capture, network missions and the remaining sync pieces,
 // on the in-process Photon server.
 public class MultiplayerRoomTests : IDisposable
 {

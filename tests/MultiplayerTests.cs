@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 11: multiplayer jobs on the in-process Photon server (rooms, callbacks, what went to others).
+// Multiplayer jobs on the in-process Photon server (rooms, callbacks, what went to others).
 public class MultiplayerTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 20: what reaches the local aircraft's root and the remote copy's root goes to the other
+// What reaches the local aircraft's root and the remote copy's root goes to the other
 // players, and a respawn does not announce a new room join.
 public class NetRelayTests : IDisposable
 {

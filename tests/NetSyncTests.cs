@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: StateSyncNET, StateSyncRemoteNET and StaticObjectManagerNET joined to the game's aircraft
+// StateSyncNET, StateSyncRemoteNET and StaticObjectManagerNET joined to the game's aircraft
 // the way PlayerManagerNET spawns them, in a room of the in-process Photon server.
 public class NetSyncTests
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Radar, sights, bombsight, terrain-following radar, AI gunner and aircraft parts (issue 4).
+// Radar, sights, bombsight, terrain-following radar, AI gunner and aircraft parts.
 public class SensorTests
 {
 	// What a weapon or a target hears: the messages the game sends it.

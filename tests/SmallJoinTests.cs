@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Small joins (issue 23): rocket and missile sides, gamepad zoom, first map open, forgot-password
+// Small joins: rocket and missile sides, gamepad zoom, first map open, forgot-password
 // answer, Google prices and restore purchases.
 public class SmallJoinTests : IDisposable
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Radar warning, sights, turrets, loadout, ordnance and part failures (issue 9, second part).
+// Radar warning, sights, turrets, loadout, ordnance and part failures.
 public class WeaponSystemTests
 {
 	// What an object hears from the game.
