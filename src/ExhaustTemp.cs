@@ -51,14 +51,14 @@ public class ExhaustTemp : MonoBehaviour
 	/// </summary>
 	private float getTempFromTable(float speed, float[] data)
 	{
-		float num = speed / this.UnitPerDash;
-		float index = (float)Mathf.CeilToInt(num) - 1f;
-		float index2 = (float)Mathf.CeilToInt(num);
-		float num2 = this.lookUp((int)index, data);
-		float num3 = this.lookUp((int)index2, data);
-		float num4 = num3 - num2;
-		float num5 = num2 - num4 * index;
-		return num4 * num + num5;
+		float i_spd = speed / this.UnitPerDash;
+		float i_0 = Mathf.CeilToInt(i_spd) - 1f;
+		float i_1 = Mathf.CeilToInt(i_spd);
+		float spd0 = this.lookUp((int)i_0, data);
+		float spd1 = this.lookUp((int)i_1, data);
+		float kSpd = spd1 - spd0;
+		float spdSeg = spd0 - kSpd * i_0;
+		return kSpd * i_spd + spdSeg;
 	}
 
 	private float lookUp(int index, float[] data)
