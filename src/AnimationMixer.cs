@@ -353,24 +353,24 @@ public class AnimationMixer : MonoBehaviour
 
 	private void animateTarget(string clipName, float sens, float smooth, float controlInput, bool directional)
 	{
-		float num;
+		float targetTime;
 		if (directional)
 		{
-			num = controlInput * sens + this.target[clipName].length / 2f;
+			targetTime = controlInput * sens + this.target[clipName].length / 2f;
 		}
 		else
 		{
-			num = controlInput * sens;
+			targetTime = controlInput * sens;
 		}
-		if (num < 0f)
+		if (targetTime < 0f)
 		{
-			num = 0f;
+			targetTime = 0f;
 		}
-		if (num > this.target[clipName].length)
+		if (targetTime > this.target[clipName].length)
 		{
-			num = this.target[clipName].length;
+			targetTime = this.target[clipName].length;
 		}
-		this.target[clipName].time = Mathf.Lerp(this.target[clipName].time, num, Time.deltaTime * smooth);
+		this.target[clipName].time = Mathf.Lerp(this.target[clipName].time, targetTime, Time.deltaTime * smooth);
 	}
 
 	private void animationLimitControl(string clipName)

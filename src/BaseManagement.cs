@@ -43,9 +43,9 @@ public class BaseManagement : Photon.MonoBehaviour
 	{
 		if (_damage.x == (float)this.baseID)
 		{
-			int num = (int)_damage.z;
+			int captureSide = (int)_damage.z;
 			float captureSpeed = Mathf.Round(_damage.y / 1000f);
-			if (num == 1)
+			if (captureSide == 1)
 			{
 				if (this.ownerHealth < 100f)
 				{
@@ -56,7 +56,7 @@ public class BaseManagement : Photon.MonoBehaviour
 					return;
 				}
 			}
-			else if (num == 2 && this.ownerHealth > -100f)
+			else if (captureSide == 2 && this.ownerHealth > -100f)
 			{
 				base.photonView.RPC("RPC_OwnerHealth_Change", PhotonTargets.MasterClient, new object[]
 				{

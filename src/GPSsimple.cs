@@ -77,25 +77,25 @@ public class GPSsimple : MonoBehaviour
 
 	private float ContAngle(Vector3 fwd, Vector3 targetDir, Vector3 upDir)
 	{
-		float num = Vector3.Angle(fwd, targetDir);
-		float num2 = this.AngleDir(fwd, targetDir, upDir);
+		float angle = Vector3.Angle(fwd, targetDir);
+		float dir = this.AngleDir(fwd, targetDir, upDir);
 		// When AngleDir gives 0 the angle stays positive.
-		if (num2 == -1f)
+		if (dir == -1f)
 		{
-			return -num;
+			return -angle;
 		}
-		return num;
+		return angle;
 	}
 
 	private float AngleDir(Vector3 fwd, Vector3 targetDir, Vector3 up)
 	{
-		Vector3 lhs = Vector3.Cross(fwd, targetDir);
-		float num = Vector3.Dot(lhs, up);
-		if (num > 0f)
+		Vector3 perp = Vector3.Cross(fwd, targetDir);
+		float dir = Vector3.Dot(perp, up);
+		if (dir > 0f)
 		{
 			return 1f;
 		}
-		if (num < 0f)
+		if (dir < 0f)
 		{
 			return -1f;
 		}

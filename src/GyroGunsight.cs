@@ -34,23 +34,23 @@ public class GyroGunsight : MonoBehaviour
 			this.targetDistance = this.rangeDisplay.distance;
 		}
 		Vector3 vFuseAngularLocal = this.aircraft.vFuseAngularLocal;
-		float num = 0f;
-		float num2 = 0f;
+		float offsetX = 0f;
+		float offsetY = 0f;
 		switch (this.codeVersion)
 		{
 		case 0:
-			num = -(this.aircraft.vFuseAngularLocal.y * this.compuFactor * this.targetDistance * this.multiply);
-			num2 = this.aircraft.vFuseAngularLocal.x * this.compuFactor * this.targetDistance * this.multiply;
+			offsetX = -(this.aircraft.vFuseAngularLocal.y * this.compuFactor * this.targetDistance * this.multiply);
+			offsetY = this.aircraft.vFuseAngularLocal.x * this.compuFactor * this.targetDistance * this.multiply;
 			break;
 		// Angle turned during bullet flight, projected at eye distance: rate 0.1, range 800 and
 		// speed 800 give tan(0.1) × 0.65, about 0.065.
 		case 1:
-			num = -Mathf.Tan(vFuseAngularLocal.y * this.targetDistance / this.bulletSpeed) * this.pilotEyeToGunsightDist;
-			num2 = Mathf.Tan(vFuseAngularLocal.x * this.targetDistance / this.bulletSpeed) * this.pilotEyeToGunsightDist;
+			offsetX = -Mathf.Tan(vFuseAngularLocal.y * this.targetDistance / this.bulletSpeed) * this.pilotEyeToGunsightDist;
+			offsetY = Mathf.Tan(vFuseAngularLocal.x * this.targetDistance / this.bulletSpeed) * this.pilotEyeToGunsightDist;
 			break;
 		}
 		// Yaw moves the sight sideways and pitch moves it vertically, each clamped to ±limit ×
 		// multiply; fixedDeltaTime × 2.5 makes the easing a fixed share per frame, not per second.
-		this.t.localPosition = Vector3.Lerp(this.t.localPosition, new Vector3(this.orgPos.x + Mathf.Min(Mathf.Max(num, -this.limit * this.multiply), this.limit * this.multiply) + this.centerOffset.x * this.multiply, this.orgPos.y + Mathf.Min(Mathf.Max(num2, -this.limit * this.multiply), this.limit * this.multiply) + this.centerOffset.y * this.multiply, this.orgPos.z), Time.fixedDeltaTime * 2.5f);
+		this.t.localPosition = Vector3.Lerp(this.t.localPosition, new Vector3(this.orgPos.x + Mathf.Min(Mathf.Max(offsetX, -this.limit * this.multiply), this.limit * this.multiply) + this.centerOffset.x * this.multiply, this.orgPos.y + Mathf.Min(Mathf.Max(offsetY, -this.limit * this.multiply), this.limit * this.multiply) + this.centerOffset.y * this.multiply, this.orgPos.z), Time.fixedDeltaTime * 2.5f);
 	}
 }
