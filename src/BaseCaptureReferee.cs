@@ -6,10 +6,9 @@ public class BaseCaptureReferee : MonoBehaviour
 {
 	private void Awake()
 	{
-		BaseManagement[] array = this.all_bases;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.all_bases.Length; i++)
 		{
-			array[i].gameObject.SetActive(false);
+			this.all_bases[i].gameObject.SetActive(false);
 		}
 	}
 
@@ -19,11 +18,11 @@ public class BaseCaptureReferee : MonoBehaviour
 		{
 			for (int i = 0; i < this.all_bases.Length; i++)
 			{
-				GameObject gameObject = PhotonNetwork.InstantiateSceneObject(this.all_bases[i].name, this.all_bases[i].transform.position, this.all_bases[i].transform.rotation, 0, null);
-				gameObject.transform.parent = this.all_bases[i].transform.parent;
-				gameObject.transform.localPosition = this.all_bases[i].transform.localPosition;
-				gameObject.transform.localEulerAngles = this.all_bases[i].transform.localEulerAngles;
-				gameObject.SetActive(true);
+				GameObject baseObject = PhotonNetwork.InstantiateSceneObject(this.all_bases[i].name, this.all_bases[i].transform.position, this.all_bases[i].transform.rotation, 0, null);
+				baseObject.transform.parent = this.all_bases[i].transform.parent;
+				baseObject.transform.localPosition = this.all_bases[i].transform.localPosition;
+				baseObject.transform.localEulerAngles = this.all_bases[i].transform.localEulerAngles;
+				baseObject.SetActive(true);
 			}
 		}
 		this.refMan = UnityEngine.Object.FindObjectOfType<RefereeManager>();
@@ -57,38 +56,36 @@ public class BaseCaptureReferee : MonoBehaviour
 			{
 				return;
 			}
-			BaseManagement[] array = this.new_bases;
-			foreach (BaseManagement baseManagement in array)
+			foreach (BaseManagement newBase in this.new_bases)
 			{
-				BaseManagement[] array2 = this.all_bases;
-				foreach (BaseManagement baseManagement2 in array2)
+				foreach (BaseManagement sceneBase in this.all_bases)
 				{
-					if (baseManagement.name.Contains(baseManagement2.name))
+					if (newBase.name.Contains(sceneBase.name))
 					{
-						baseManagement.transform.parent = baseManagement2.transform.parent;
-						baseManagement.transform.localPosition = baseManagement2.transform.localPosition;
-						baseManagement.transform.localEulerAngles = baseManagement2.transform.localEulerAngles;
-						baseManagement.BroadcastMessage("CollectChildren", SendMessageOptions.DontRequireReceiver);
+						newBase.transform.parent = sceneBase.transform.parent;
+						newBase.transform.localPosition = sceneBase.transform.localPosition;
+						newBase.transform.localEulerAngles = sceneBase.transform.localEulerAngles;
+						newBase.BroadcastMessage("CollectChildren", SendMessageOptions.DontRequireReceiver);
 					}
 				}
 			}
 			this.all_bases = this.new_bases;
 		}
-		float num = 0f;
-		float num2 = 0f;
-		foreach (BaseManagement baseManagement3 in this.all_bases)
+		float side_1_health = 0f;
+		float side_2_health = 0f;
+		foreach (BaseManagement baseManagement in this.all_bases)
 		{
-			if (baseManagement3.ownerHealth > 0f)
+			if (baseManagement.ownerHealth > 0f)
 			{
-				num += baseManagement3.ownerHealth;
+				side_1_health += baseManagement.ownerHealth;
 			}
-			if (baseManagement3.ownerHealth < 0f)
+			if (baseManagement.ownerHealth < 0f)
 			{
-				num2 += Mathf.Abs(baseManagement3.ownerHealth);
+				side_2_health += Mathf.Abs(baseManagement.ownerHealth);
 			}
 		}
-		this.side_1_percent = Mathf.Clamp(num / (float)this.all_bases.Length, 0f, 100f);
-		this.side_2_percent = Mathf.Clamp(num2 / (float)this.all_bases.Length, 0f, 100f);
+		this.side_1_percent = Mathf.Clamp(side_1_health / this.all_bases.Length, 0f, 100f);
+		this.side_2_percent = Mathf.Clamp(side_2_health / this.all_bases.Length, 0f, 100f);
 		if (Global.playerSide == 1)
 		{
 			if (!this.combineRefereeMode)
