@@ -16,7 +16,7 @@ public class BaseCaptureByDamage : MonoBehaviour
 		}
 		for (int i = 0; i < this.baseCaptureRef.new_bases.Length; i++)
 		{
-			this.baseCaptureRef.new_bases[i].BroadcastMessage("CaptureByDamage", new Vector3((float)this.baseID, _damage.x, _damage.y));
+			this.baseCaptureRef.new_bases[i].BroadcastMessage("CaptureByDamage", new Vector3(this.baseID, _damage.x, _damage.y));
 		}
 	}
 

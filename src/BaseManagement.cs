@@ -41,7 +41,7 @@ public class BaseManagement : Photon.MonoBehaviour
 
 	private void CaptureByDamage(Vector3 _damage)
 	{
-		if (_damage.x == (float)this.baseID)
+		if (_damage.x == this.baseID)
 		{
 			int captureSide = (int)_damage.z;
 			float captureSpeed = Mathf.Round(_damage.y / 1000f);

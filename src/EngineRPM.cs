@@ -27,7 +27,7 @@ public class EngineRPM : MonoBehaviour
 		// With debug on, the engine is not read and speed starts from its current field value.
 		if (!this.debug)
 		{
-			this.speed = (float)this.engine.engineRPM;
+			this.speed = this.engine.engineRPM;
 		}
 		this.speed *= this.RPM_multiply;
 		this.angle = this.getSpeedFromTable(this.speed, this.speedTable);

@@ -44,7 +44,7 @@ public class FUEL : MonoBehaviour
 	{
 		// 1500 × 2.2 / 1 tank / 7000 × 320 is about 150.9°; capped at maxAngle but not held above
 		// zero.
-		this.angle = (float)this.fuelCons.currentIntFuel * this.conversionFactor / (float)this.numTank / this.maxFuel_lbs * this.maxAngle;
+		this.angle = this.fuelCons.currentIntFuel * this.conversionFactor / this.numTank / this.maxFuel_lbs * this.maxAngle;
 		if (this.angle > this.maxAngle)
 		{
 			this.angle = this.maxAngle;

@@ -26,7 +26,7 @@ public class FUEL_QUAN : MonoBehaviour
 	{
 		// Mass includes fuelDensity and the difficulty scale: 1000 × 0.8 × 1 = 800, then × 2.2
 		// gives 1760 for the table.
-		this.fuel_quantity_kg = (float)this.simFuelConsump.currentIntFuel * this.simFuelConsump.fuelDensity * GlobalDifficulty.fuelConsumptionScale;
+		this.fuel_quantity_kg = this.simFuelConsump.currentIntFuel * this.simFuelConsump.fuelDensity * GlobalDifficulty.fuelConsumptionScale;
 		this.fuel_quantity = this.fuel_quantity_kg * this.convFactor;
 		// 1760 at 100 per dash reads 60% of the way from data[17] to data[18]; values past the
 		// table hold the end entries.

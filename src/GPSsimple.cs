@@ -38,7 +38,7 @@ public class GPSsimple : MonoBehaviour
 			return;
 		}
 		// Signed angle of velocity from world forward about world up, wrapped into 0–359.
-		this.trk = (float)Mathf.RoundToInt(this.ContAngle(Vector3.forward, this.aircraft.myRigid.velocity, Vector3.up));
+		this.trk = Mathf.RoundToInt(this.ContAngle(Vector3.forward, this.aircraft.myRigid.velocity, Vector3.up));
 		if (this.trk < 0f)
 		{
 			this.trk += 360f;
@@ -60,7 +60,7 @@ public class GPSsimple : MonoBehaviour
 			this.temp.LookAt(this.turnPoints[this.curTPIndex]);
 			this.temp.localEulerAngles = new Vector3(0f, this.temp.localEulerAngles.y, this.temp.localEulerAngles.z);
 			// Bearing relative to this object's forward with pitch removed, wrapped to 0–359.
-			this.brg = (float)(-Mathf.RoundToInt(this.ContAngle(this.temp.forward, this.t.forward, this.t.up)));
+			this.brg = -Mathf.RoundToInt(this.ContAngle(this.temp.forward, this.t.forward, this.t.up));
 			if (this.brg < 0f)
 			{
 				this.brg += 360f;
