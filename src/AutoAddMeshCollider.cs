@@ -13,10 +13,10 @@ public class AutoAddMeshCollider : MonoBehaviour
 	private void Start()
 	{
 		base.InvokeRepeating("AddMesh", 0f, 0.05f);
-		GameObject gameObject = GameObject.FindGameObjectWithTag("CounterText");
-		if (gameObject)
+		GameObject counterObject = GameObject.FindGameObjectWithTag("CounterText");
+		if (counterObject)
 		{
-			this.counterText = gameObject.GetComponent<TextMesh>();
+			this.counterText = counterObject.GetComponent<TextMesh>();
 		}
 	}
 

@@ -99,10 +99,9 @@ public class BasicTouchControlManager : MonoBehaviour
 
 	public void ActivateOpticalSight(int index)
 	{
-		GameObject[] array = this.opticalSights;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.opticalSights.Length; i++)
 		{
-			array[i].SetActive(false);
+			this.opticalSights[i].SetActive(false);
 		}
 		this.opticalSights[index].SetActive(true);
 	}
