@@ -106,17 +106,17 @@ public class GlobalPilotProfile : MonoBehaviour
 		total_death = 0;
 		total_eject = 0;
 		total_rescue = 0;
-		string [] array = {"usa", "british", "german", "japan", "russian"};
-		foreach(string i in array)
+		string [] nations = {"usa", "british", "german", "japan", "russian"};
+		foreach(string nation in nations)
 		{
-			total_AA_kill += VelnodexCloud.GetInt(i+"_profile_AA_Kills");
-			total_GND_kill += VelnodexCloud.GetInt(i+"_profile_AG_Kills");
-			total_NVAL_kill += VelnodexCloud.GetInt(i+"_profile_NVAL_Kills");
-			total_Friendly_kill += VelnodexCloud.GetInt(i+"_profile_Friendly_Kills");
-			total_victory_point += VelnodexCloud.GetInt(i+"_profile_victory");
-			total_death += VelnodexCloud.GetInt(i+"_profile_death");
-			total_eject += VelnodexCloud.GetInt(i+"_profile_ejection");
-			total_rescue += VelnodexCloud.GetInt(i+"_profile_rescues");
+			total_AA_kill += VelnodexCloud.GetInt(nation+"_profile_AA_Kills");
+			total_GND_kill += VelnodexCloud.GetInt(nation+"_profile_AG_Kills");
+			total_NVAL_kill += VelnodexCloud.GetInt(nation+"_profile_NVAL_Kills");
+			total_Friendly_kill += VelnodexCloud.GetInt(nation+"_profile_Friendly_Kills");
+			total_victory_point += VelnodexCloud.GetInt(nation+"_profile_victory");
+			total_death += VelnodexCloud.GetInt(nation+"_profile_death");
+			total_eject += VelnodexCloud.GetInt(nation+"_profile_ejection");
+			total_rescue += VelnodexCloud.GetInt(nation+"_profile_rescues");
 		}
 	}
 	
@@ -153,8 +153,8 @@ public class GlobalPilotProfile : MonoBehaviour
 	
 	public static void SaveSettings()
 	{			
-			if (profileMaxG > 6.0f) {
-				profileMaxG = 6.0f;
+			if (profileMaxG > maxGLimit) {
+				profileMaxG = maxGLimit;
 			}
 		
 			VelnodexCloud.SetString ("profileCallsign", profileCallsign);
