@@ -233,7 +233,6 @@ public class GlobalGameSession : MonoBehaviour {
 	void UpdateProfileScore (bool isVictory) {
 		
 		GlobalPilotProfile._LoadSettings();
-		FlagImage.gameObject.SetActive(true);
 		
 		Debug.Log("session country "+GlobalPilotProfile.selectedCountry);
 		
@@ -323,6 +322,8 @@ public class GlobalGameSession : MonoBehaviour {
 		GlobalPilotProfile.SaveSettings();
 		
 		reset_summary();
+		// Shown after reset_summary, which hides the flag.
+		FlagImage.gameObject.SetActive(true);
 	}
 	
 	public void ScoreUpdate() {

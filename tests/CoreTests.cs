@@ -235,6 +235,7 @@ public class CoreTests : IDisposable
 		GlobalGameSession s = Summary();
 		Host.Run(1.1f);
 		Assert.Equal("Victory!!", s.OutCome.text);
+		Assert.True(s.FlagImage.gameObject.activeSelf);
 		Assert.Equal("2", s.AirKills.text);
 		Assert.Equal(525, GlobalGameSession.my_XP);           // (1.5 × 200 + 50) × 1.5
 		Assert.Equal(5, VelnodexCloud.GetInt("usa_profile_AA_Kills"));
