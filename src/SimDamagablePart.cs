@@ -127,8 +127,7 @@ public class SimDamagablePart : MonoBehaviour {
 
 			if(otherLayer==8 || otherLayer==27 || otherLayer==28 || otherLayer==29 || otherLayer==30 || otherLayer==31 || isAllowCollisionDamage){
 					
-				// This return leaves the whole contact loop, so any remaining contacts and their
-				// water check are skipped.
+				// This return leaves OnCollisionEnter, so the water check below is skipped.
 				if(contact.otherCollider.GetType().ToString()=="UnityEngine.WheelCollider"){
 							return; //ignore collider to gear, we use wheel now.
 				}
@@ -173,15 +172,20 @@ public class SimDamagablePart : MonoBehaviour {
 					
 					if(otherObj.tag!="PavedSurface"){	
 						// The other object is charged with the local player's side as attacker,
-						// while this object takes side 0.
+						// while this object takes side 0. The broadcast reaches otherObj itself, so
+						// the upward send starts at its parent.
 						otherObj.BroadcastMessage("Damage", new Vector2(dmg, Global.playerSide) , SendMessageOptions.DontRequireReceiver);
-						otherObj.SendMessageUpwards("Damage", new Vector2(dmg, Global.playerSide) , SendMessageOptions.DontRequireReceiver);
+						if(otherObj.transform.parent)
+							otherObj.transform.parent.SendMessageUpwards("Damage", new Vector2(dmg, Global.playerSide) , SendMessageOptions.DontRequireReceiver);
 					}
 					BroadcastMessage("Damage", new Vector2(dmg, 0) , SendMessageOptions.DontRequireReceiver);
 				}
 			}
-			// Runs for every contact whatever its layer. Layer 4 counts as water.
+			// Runs whatever the layer. Layer 4 counts as water.
 			CheckWaterCrash (otherLayer);
+			// The contacts of one collision share its colliders and relative velocity, so the first
+			// stands for the whole collision.
+			break;
 		}
 				
 	}//collide

@@ -257,6 +257,27 @@ public class WeaponTests
 		Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Explosion"));
 	}
 
+	[Fact]
+	public void CrashDamagesTheUnitItHitsOnce()
+	{
+		Host.Reset();
+		int side = Global.playerSide;
+		Global.playerSide = 1;
+		SimDamagablePart unit = Target(Vector3.zero);
+		unit.health_total = 1000;
+		unit.gameObject.layer = 8;
+		Live();
+		GameObject plane = Obj("Plane", null, new Vector3(0, 0, -30));
+		plane.layer = 9;
+		Body(plane, new Vector3(0, 0, 60));
+		Box(plane, 4);
+		plane.AddComponent<SimDamagablePart>();
+		plane.SetActive(true);
+		Host.Run(0.5f);
+		Global.playerSide = side;
+		Assert.Equal(1000f - 100f * 60f * 0.02f, unit.health, 1);
+	}
+
 	static int KillsFor(GlobalPilotProfile.UnitType type, System.Func<int> count)
 	{
 		Host.Reset();
