@@ -144,6 +144,10 @@ public class SimMachineGun : MonoBehaviour
                 bullet = (GameObject)Instantiate(goBullet, t.position, t.rotation);
             }
 
+            // Activated before the ignore pairs are set, as physics takes them only between
+            // active colliders, so the bullet cannot hit its own aircraft.
+            bullet.SetActive(true);
+
             foreach (Collider collider in collidersToIgnore)
             {
                 // Missing or disabled colliders are skipped.
@@ -152,10 +156,6 @@ public class SimMachineGun : MonoBehaviour
                     Physics.IgnoreCollision(bullet.GetComponent<Collider>(), collider);
                 }
             }
-
-            // Activated only after the ignore pairs are set, so the bullet cannot hit its own
-            // aircraft.
-            bullet.SetActive(true);
 
             if (ownerPlayer != null)
             {

@@ -84,9 +84,10 @@ public class WeaponTests
 		GameObject gun = Obj("Gun", group.transform);
 		SimMachineGun mg = gun.AddComponent<SimMachineGun>();
 		mg.goBullet = BulletPrefab();
+		mg.goBullet.SetActive(false);   // an inactive bullet prefab, activated when fired
 		mg.bulletOutAtMuzzle = false;
 		mg.aircraftRig = rig;
-		mg.collidersToIgnore = new Collider[0];
+		mg.collidersToIgnore = new Collider[] { Box(player, 60) };   // bullets pass their own aircraft
 		MultipleGunShootManager guns = group.AddComponent<MultipleGunShootManager>();
 		guns.Weapons = new[] { gun };
 		guns.fullLoad = 20;

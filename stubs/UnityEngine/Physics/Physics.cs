@@ -68,6 +68,11 @@ namespace UnityEngine
 			{
 				return;
 			}
+			if (!collider1.gameObject.activeInHierarchy || !collider2.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Ignore collision failed. Both colliders need to be activated when calling this IgnoreCollision");
+				return;
+			}
 			if (ignore)
 			{
 				s_IgnoredPairs.Add(PairKey(collider1, collider2));
