@@ -468,9 +468,9 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 		for (int i = 0; i < this.playerNamePanel.childCount; ++i) {
 			
 			var childNames = this.playerNamePanel.GetChild (i);
-			// Matches by substring, so "ACE" also matches "Follow_Button_ACEX". The first match
+			// Matches the whole name, so "ACE" does not match "Follow_Button_ACEX". The first match
 			// wins.
-			if (childNames.name.Contains (user)) {
+			if (childNames.name == "Follow_Button_" + user) {
 				
 				for (int j = 0; j < childNames.childCount; j++) {
 					if (childNames.GetChild (j).name == "Text") {

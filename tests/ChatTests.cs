@@ -167,6 +167,18 @@ public class ChatTests
 	}
 
 	[Fact]
+	public void StatusOfANameRecoloursOnlyItsOwnButton()
+	{
+		ChatHandler chat = NewLobby("ACE", out MessageBoxCaller box);
+		Follow(box, chat, "bobby");
+		Follow(box, chat, "bob");
+		chat.chatClient.ReceiveStatusUpdate("BOB", ChatUserStatus.Offline, false, null);
+		Host.Step();
+		Assert.Equal("BOBBY", chat.playerNamePanel.Find("Follow_Button_BOBBY/Text").GetComponent<Text>().text);
+		Assert.Equal(Color.gray, chat.playerNamePanel.Find("Follow_Button_BOB/Text").GetComponent<Text>().color);
+	}
+
+	[Fact]
 	public void FollowRefusesGuestBlankAndAFollowedName()
 	{
 		ChatHandler chat = NewLobby("ACE", out MessageBoxCaller box);
