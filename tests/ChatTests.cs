@@ -367,6 +367,12 @@ public class ChatTests
 		Assert.Equal(new[] { mate }, SentTo("RPC_StopTransmit"));
 		Assert.False(VoiceChatRecorder.Instance.transmit);
 		Assert.False(voice.bgMusicAudioSource.mute);
+
+		voice.Buton_TransmitVoice_Release();
+		Host.Run(0.5f);
+		voice.Buton_TransmitVoice_Press();   // pressed again within the second
+		Host.Run(1f);
+		Assert.True(VoiceChatRecorder.Instance.transmit);
 	}
 
 	[Fact]

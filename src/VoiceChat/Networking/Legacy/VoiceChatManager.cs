@@ -95,6 +95,8 @@ namespace VoiceChat.Networking.Legacy
 		public void Buton_TransmitVoice_Press ()
 		{
 			bgMusicAudioSource.mute = true;
+			// A release within the last second must not stop this press.
+			CancelInvoke ("SlowRelease");
 			if (isChanged) {
 				isChanged = false;
 				SearchReceiverList ();	
