@@ -33,8 +33,8 @@ public class LeaderboardPanelController : MonoBehaviour {
 		GlobalPilotProfile.GetTotalStats();
 
 		// Naval and friendly kills weigh 10. For example, 5 AA + 3 ground + 2 naval + 1 rescue -
-		// (4 deaths + 1 friendly) = 29 - 14 = 15. Mathf.Abs turns a negative balance positive.
-		int total_score = (int)Mathf.Abs(GlobalPilotProfile.total_AA_kill + GlobalPilotProfile.total_GND_kill + GlobalPilotProfile.total_NVAL_kill * 10 + GlobalPilotProfile.total_rescue - (GlobalPilotProfile.total_death + GlobalPilotProfile.total_Friendly_kill * 10));
+		// (4 deaths + 1 friendly) = 29 - 14 = 15. A negative balance scores 0.
+		int total_score = (int)Mathf.Max(GlobalPilotProfile.total_AA_kill + GlobalPilotProfile.total_GND_kill + GlobalPilotProfile.total_NVAL_kill * 10 + GlobalPilotProfile.total_rescue - (GlobalPilotProfile.total_death + GlobalPilotProfile.total_Friendly_kill * 10), 0);
 
 		string playerID = GameCenterController.LoadPlayerID();
 

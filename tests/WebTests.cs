@@ -490,6 +490,11 @@ public class WebTests
 		board.SubmitLeaderboardData();
 		Until(() => WebServer.Calls("LeaderboardAddData.php").Count == 1);
 		Assert.Equal("G1,,Me1,5,2,0,1,0,0,0,3,9", string.Join(",", WebServer.leaderboard["G1"]));
+		VelnodexCloud.SetInt("japan_profile_death", 30);
+		Host.Run(61f);
+		board.SubmitLeaderboardData();
+		Until(() => WebServer.Calls("LeaderboardAddData.php").Count == 2);
+		Assert.Equal("0", WebServer.leaderboard["G1"][11]);   // a negative balance scores 0
 
 		board.LoadLeaderboardData();
 		Transform content = board.leaderboardContentPanel.transform;
